@@ -1,0 +1,285 @@
+using System;
+using UnityEngine;
+
+namespace Ralvelia
+{
+	public class Camera
+	{
+		public const int MAX_ACTIVE_SHAKES = 10;
+		
+		public int next_shake;
+		
+		public CameraShakeType[] shake_type;
+		
+		public float[] shake_time;
+		
+		public float[] shake_strength;
+		
+		public bool[] shake_active;
+		
+		public bool zoom_level;
+		
+		public Vector2 focus;
+		
+		public Vector2 edge_buffer;
+		
+		public Vector2 edge_buffer_scaled;
+		
+		public Vector2 world_topleft;
+		
+		public Vector2 world_bottomright;
+		
+		public Vector2 shake;
+		
+		public Vector2 screen_center;
+		
+		public Vector2 center;
+		
+		public float scale;
+		
+		public float default_scale;
+		
+		public float zoom_scale;
+		
+		public Vector2 zoom_center;
+		
+		public float scale_out;
+		
+		public Vector2 center_out;
+		
+		public RGame game;
+		
+		public float zoom_in;
+		
+		public float[,] camera_shake = new float[,]
+		{
+			{
+				0f,
+				0.5f,
+				0.3f,
+				0f,
+				-1f,
+				0f,
+				-1f,
+				0f,
+				-1f
+			},
+			{
+				0f,
+				1f,
+				0.2f,
+				0.25f,
+				0.6f,
+				0f,
+				-1f,
+				0f,
+				-1f
+			},
+			{
+				0f,
+				0.8f,
+				0.2f,
+				0.3f,
+				0.5f,
+				0f,
+				-1f,
+				0f,
+				-1f
+			},
+			{
+				0f,
+				1f,
+				0.4f,
+				0.3f,
+				1f,
+				0f,
+				-1f,
+				0f,
+				-1f
+			},
+			{
+				0f,
+				1f,
+				0.6f,
+				0f,
+				-1f,
+				0f,
+				-1f,
+				0f,
+				-1f
+			}
+		};
+		
+		public float boss_scale = 1f;
+		
+		public Camera(RGame g)
+		{
+			game = g;
+			shake_type = new CameraShakeType[10];
+			shake_strength = new float[10];
+			shake_time = new float[10];
+			shake_active = new bool[10];
+			next_shake = 0;
+		}
+		
+		public void ZoomLevel(bool z)
+		{
+			zoom_level = z;
+		}
+		
+		public void InitializeCamera(Vector2 f, Vector2 eb, Vector2 w1, Vector2 w2, Vector2 sc, float s)
+		{
+			focus = f;
+			edge_buffer = eb;
+			world_topleft = w1;
+			world_bottomright = w2;
+			screen_center = sc;
+			scale = s;
+			default_scale = s;
+			edge_buffer_scaled = eb / s;
+		}
+		
+		public void ResetScale()
+		{
+			scale = default_scale;
+			boss_scale = 1f;
+		}
+		
+		public void Update()
+		{
+			CalculateShakes();
+			if (game.game_state != GameState.GS_GAMEPLAY)
+			{
+				center = RGame.SCREEN_CENTER * 0f;
+				scale = 1f;
+			}
+			else
+			{
+				CalculateScale();
+				CalculateCenter();
+			}
+			UpdateCamera();
+			scale_out = scale;
+			center_out = center;
+		}
+		
+		public void UpdateCamera()
+		{
+			if (game.option_xcam)
+			{
+				game.game_manager.camera_script.UpdateCamera(center, scale);
+				game.audio.UpdateCamera(center);
+				return;
+			}
+			game.game_manager.camera_script.UpdateCamera(game.player_manager.player[0].position + shake, scale);
+			game.audio.UpdateCamera(game.player_manager.player[0].position);
+		}
+		
+		public void CalculateScale()
+		{
+			scale = scale;
+		}
+		
+		public void CalculateCenter()
+		{
+			focus = game.player_manager.GetCenter();
+			Vector2 vector = focus;
+			vector.x = game.MapRange(world_bottomright.x, world_topleft.x, vector.x, world_bottomright.x - edge_buffer.x, world_topleft.x + edge_buffer.x);
+			vector.y = game.MapRange(world_bottomright.y, world_topleft.y, vector.y, world_bottomright.y - edge_buffer.y, world_topleft.y + edge_buffer.y);
+			vector += shake * scale;
+			center = vector;
+		}
+		
+		public Vector2 ScaledCenter(float morph)
+		{
+			float num = scale * morph;
+			Vector2 vector = focus * num;
+			vector.x = game.MapRange(world_bottomright.x * num, world_topleft.x * num, vector.x, (world_bottomright.x - edge_buffer_scaled.x) * num, (world_topleft.x + edge_buffer_scaled.x) * num);
+			vector.y = game.MapRange(world_bottomright.y * num, world_topleft.y * num, vector.y, (world_bottomright.y - edge_buffer_scaled.y) * num, (world_topleft.y + edge_buffer_scaled.y) * num);
+			vector = screen_center - vector;
+			vector += shake * num;
+			return vector;
+		}
+		
+		public void PlayShake(CameraShakeType cst, float s, bool replace)
+		{
+			if (replace)
+			{
+				for (int i = 0; i < 10; i++)
+				{
+					if (cst == shake_type[i] && shake_active[i])
+					{
+						shake_time[i] = 0f;
+						shake_strength[i] = s;
+						return;
+					}
+				}
+			}
+			shake_type[next_shake] = cst;
+			shake_time[next_shake] = 0f;
+			shake_strength[next_shake] = s;
+			shake_active[next_shake] = true;
+			next_shake = (next_shake + 1) % 10;
+		}
+		
+		public void CalculateShakes()
+		{
+			shake = Vector2.zero;
+			for (int i = 0; i < 10; i++)
+			{
+				if (shake_active[i])
+				{
+					int i2 = (int)shake_type[i];
+					float time = shake_time[i];
+					float cameraShakeStrength = GetCameraShakeStrength(i2, time);
+					cameraShakeStrength *= shake_strength[i];
+					shake += ProcessShake(shake_type[i], time, cameraShakeStrength);
+					shake_time[i] += RGame.FRAMETIME;
+				}
+			}
+		}
+		
+		public float GetCameraShakeStrength(int st, float t)
+		{
+			bool flag = false;
+			int num = 0;
+			while (!flag)
+			{
+				if (t == camera_shake[st, num])
+				{
+					return camera_shake[st, num + 1];
+				}
+				if (t < camera_shake[st, num])
+				{
+					return game.MapRange(camera_shake[st, num - 2], camera_shake[st, num], t, camera_shake[st, num - 1], camera_shake[st, num + 1]);
+				}
+				if (camera_shake[st, num] < 0f)
+				{
+					return 0f;
+				}
+				num += 2;
+			}
+			return 0f;
+		}
+		
+		public Vector2 ProcessShake(CameraShakeType st, float time, float current_strength)
+		{
+			CameraShakeType cameraShakeType = st;
+			switch (cameraShakeType)
+			{
+			case CameraShakeType.PLAYER_HIT:
+				return game.RandomUnitVector() * current_strength * 5f;
+			case CameraShakeType.BIG_EXPLOSION:
+				return game.RandomUnitVector() * current_strength * 12f;
+			case CameraShakeType.ENEMY_DIE:
+				return game.RandomUnitVector() * current_strength * 6f;
+			case CameraShakeType.BOSS_DIE:
+				return game.RandomUnitVector() * current_strength * 10f;
+			case CameraShakeType.TRAP:
+				return Vector2.right * UnityEngine.Random.Range(current_strength * 5f, current_strength * 10f);
+			default:
+				return Vector2.zero;
+			}
+		}
+	}
+}

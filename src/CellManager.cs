@@ -1,0 +1,86 @@
+using UnityEngine;
+
+namespace Ralvelia
+{
+	public class CellManager
+	{
+		public const int CELL_SIZE = 40;
+		
+		public Cell[] cells;
+		
+		public int num_cells;
+		
+		public int cell_rows;
+		
+		public int cell_cols;
+		
+		public int[] cell_offset;
+		
+		public RGame game;
+		
+		public CellManager(RGame g)
+		{
+			game = g;
+			cell_rows = 107;
+			cell_cols = 82;
+			num_cells = cell_rows * cell_cols;
+			cell_offset = new int[9];
+			cell_offset[0] = -cell_rows - 1;
+			cell_offset[1] = -cell_rows;
+			cell_offset[2] = -cell_rows + 1;
+			cell_offset[3] = -1;
+			cell_offset[4] = 0;
+			cell_offset[5] = 1;
+			cell_offset[6] = cell_rows - 1;
+			cell_offset[7] = cell_rows;
+			cell_offset[8] = cell_rows + 1;
+			cells = new Cell[num_cells];
+			for (int i = 0; i < num_cells; i++)
+			{
+				cells[i].Initialize();
+			}
+		}
+		
+		public static Vector2 CELL_CENTER = new Vector2(20f, 20f);
+		
+		public static Vector2 CELL_OFFSET = new Vector2(100f, 100f);
+		
+		public static Vector2 CELL_POSITION = CellManager.CELL_OFFSET - Vector2.one * 2f;
+		
+		public void ResetCells()
+		{
+			for (int i = 0; i < num_cells; i++)
+			{
+				cells[i].Reset();
+			}
+		}
+		
+		public int GetCellFromPosition(Vector2 pos)
+		{
+			Vector2 vector = pos + CELL_OFFSET;
+			int num = (int)vector.x / 40 - 1;
+			int num2 = (int)vector.y / 40 - 1;
+			return num + num2 * cell_rows;
+		}
+		
+		public Vector2 CellPosition(int i)
+		{
+			Vector2 zero = Vector2.zero;
+			int num = i / cell_rows;
+			int num2 = i - num * cell_rows;
+			zero.x = (float)((num2 + 1) * 40) - CELL_POSITION.x;
+			zero.y = (float)((num + 1) * 40) - CELL_POSITION.y;
+			return zero;
+		}
+		
+		public void AddEntity(int cell_num, int entity_num, EntityType entity_type)
+		{
+			cells[cell_num].Add(entity_num, entity_type);
+		}
+		
+		public void RemoveEntity(int cell_num, int entity_num, EntityType entity_type)
+		{
+			cells[cell_num].Remove(entity_num, entity_type);
+		}
+	}
+}
