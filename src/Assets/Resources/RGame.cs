@@ -21,6 +21,51 @@ public partial class RGame : MonoBehaviour {
 		}
 	}
 	
+	public string GetTiltSensitivityName ()
+	{
+		switch (tilt_sensitivity)
+		{
+		case 0: return "LOW";
+		case 1: return "MED-LOW";
+		case 2: return "MED";
+		case 3: return "MED-HI";
+		case 4: return "HI";
+		default: return "?";
+		}
+	}
+
+	public string GetMouseSensitivityName ()
+	{
+		switch (aim_sensitivity)
+		{
+		case 1: return "LOW";
+		case 2: return "MED";
+		case 3: return "HI";
+		default: return "?";
+		}
+	}
+
+	public string GetUITextures ()
+	{
+		return GetTextureQualityName (UnityManager.itexture_ui);
+	}
+
+	public string GetGameTextures ()
+	{
+		return GetTextureQualityName (UnityManager.itexture);
+	}
+
+	public string GetTextureQualityName (int quality)
+	{
+		switch (quality)
+		{
+		case 0: return "LOW";
+		case 1: return "MED";
+		case 2: return "HI";
+		default: return "?";
+		}
+	}
+	
 	public string GetColorSchemeName ()
 	{
 		switch (color_scheme)

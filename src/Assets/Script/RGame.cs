@@ -455,8 +455,8 @@ GAME CODE
 
 		InitializeGlobals();
 		
-		particle_manager = new ParticleManager[(int)ParticleType.TOTAL];
-		for( int i = 0; i < (int)ParticleType.TOTAL; ++i ) {
+		particle_manager = new ParticleManager[(int)ParticleType.NUM_PARTICLE_TYPES];
+		for( int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i ) {
 			particle_manager[i] = new ParticleManager( (ParticleType)i, this, ParticleManager.max_pt[i] );
 		}
 		

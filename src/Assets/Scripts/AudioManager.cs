@@ -32,3 +32,11 @@ public enum MusicClip
 	GAMEPLAY1,
 	NUM_MUSIC_CLIPS
 };
+
+public enum SoundCue
+{
+	INTERFACE_MENU_SUBMIT = SoundEffect.ui_move,
+	INTERFACE_MENU_BACK = SoundEffect.ui_select,
+	GAMEPLAY_START = SoundEffect.player_spawn,
+	MENU_TRANSITION = SoundEffect.complete_wave
+};
