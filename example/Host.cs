@@ -104,8 +104,12 @@ public class Host
 			}
 		}
 		int enemies = 0, items = 0, particles = 0;
+		string bombs = "";
 		foreach (Enemy e in g.enemy_manager.enemy)
+		{
 			if (e.alive) enemies++;
+			if (e.alive && e.type == EnemyType.BOMB) bombs += " " + (e.position - g.player_manager.player[0].position);
+		}
 		foreach (Item it in g.item_manager.item)
 			if (it.alive) items++;
 		foreach (ParticleManager pm in g.particle_manager)
@@ -113,6 +117,8 @@ public class Host
 		Player p = g.player_manager.player[0];
 		s.AppendFormat("\n  wave {0} challenge {1} score {2} kills {3}/{4} c_timer {5:0.0} enemies {6} items {7} particles {8}\n",
 			g.wave_num, g.challenge, g.score_total, g.enemies_killed, g.d_kill_goal, g.c_timer, enemies, items, particles);
+		if (bombs != "")
+			s.Append("  bombs from the player:" + bombs + "\n");
 		s.AppendFormat("  player {0} {1} boost_meter {2:0.00} arena {3}x{4}\n", p.position, p.alive ? "alive" : "dead", p.boost_meter, g.arena_width, g.arena_height);
 		s.AppendFormat("  options: sfx {0} music {1} camera {2} color {3} control {4} sensitivity {5} buffer {6} angle {7} stick {8} textures ui {9} game {10}",
 			g.GetSFXVolume(), g.GetMusicVolume(), g.option_xcam ? "DYNAMIC" : "FIXED", g.GetColorSchemeName(), g.GetControlTypeName(),

@@ -7,7 +7,7 @@ namespace Ralvelia
 		// hue, saturation and brightness in 0..1 to an opaque Color
 		public static Color ConvertToColor(float h, float s, float b)
 		{
-			float sector = (h - Mathf.Max(0f, (float)System.Math.Floor(h))) * 6f;
+			float sector = (h - (float)System.Math.Floor(h)) * 6f;
 			int i = (int)sector % 6;
 			float f = sector - (int)sector;
 			float p = b * (1f - s);
