@@ -16,7 +16,7 @@ namespace Ralvelia
 
 		public AudioClip[] fx_clips = new AudioClip[(int)SoundEffect.NUM_SOUNDEFFECTS];
 		public AudioSource[] fx_sources = new AudioSource[(int)SoundEffect.NUM_SOUNDEFFECTS];
-		public float[] fx_volume = new float[(int)SoundEffect.NUM_SOUNDEFFECTS];
+		public float fx_level;
 		public AudioClip[] music_clips = new AudioClip[(int)MusicClip.NUM_MUSIC_CLIPS];
 		public AudioSource music_source = new AudioSource();
 		public AudioLowPassFilter music_filter = new AudioLowPassFilter();
@@ -44,8 +44,7 @@ namespace Ralvelia
 
 		public void InitVolumeLevels()
 		{
-			for (int i = 0; i < fx_volume.Length; i++)
-				fx_volume[i] = Mathf.Max(0f, volume_fx * SOUND_VOLUME_MODIFIER);
+			fx_level = Mathf.Max(0f, volume_fx * SOUND_VOLUME_MODIFIER);
 		}
 
 		public void InitMusicVolume()
@@ -71,10 +70,10 @@ namespace Ralvelia
 
 		public void PlayCueVolume(int cue, float volume, float pan)
 		{
-			if (cue < 0 || cue >= fx_clips.Length || fx_volume[cue] <= 0f)
+			if (cue < 0 || cue >= fx_clips.Length || fx_level <= 0f)
 				return;
 			fx_sources[cue].panStereo = pan;
-			fx_sources[cue].volume = fx_volume[cue] * volume;
+			fx_sources[cue].volume = fx_level * volume;
 			fx_sources[cue].PlayOneShot(fx_clips[cue], fx_sources[cue].volume);
 		}
 
