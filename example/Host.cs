@@ -15,7 +15,7 @@ public class Host
 
 	public RGame game { get { return manager.game; } }
 
-	// the scene: the manager with its audio layer, the world camera and its script, the UI camera and the box before it
+	// the scene: the manager with its materials and audio layer (clips, sources, filter), the world camera and its script, the UI camera and the box before it
 	public Host(string data_path, int power)
 	{
 		Application.persistentDataPath = data_path;
@@ -27,7 +27,24 @@ public class Host
 		Time.time = 0f;
 
 		manager = new UnityManager();
-		manager.audio_layer_script = new UnityAudioLayer();
+		manager.ui_material = new Material(Shader.Find("Sprites/Default"));
+		manager.base_material = new Material(Shader.Find("Sprites/Default"));
+		manager.additive_material = new Material(Shader.Find("Particles/Additive"));
+		UnityAudioLayer audio = new UnityAudioLayer();
+		audio.fx_clips = new AudioClip[(int)SoundEffect.NUM_SOUNDEFFECTS];
+		audio.fx_sources = new AudioSource[audio.fx_clips.Length];
+		for (int i = 0; i < audio.fx_clips.Length; i++)
+		{
+			audio.fx_clips[i] = AudioClip.Create(((SoundEffect)i).ToString(), 1, 1, 44100, false);
+			audio.fx_sources[i] = new AudioSource();
+		}
+		audio.music_clips = new AudioClip[(int)MusicClip.NUM_MUSIC_CLIPS];
+		for (int i = 0; i < audio.music_clips.Length; i++)
+			audio.music_clips[i] = AudioClip.Create(((MusicClip)i).ToString(), 1, 1, 44100, false);
+		audio.music_source = new AudioSource();
+		audio.music_source.loop = true;
+		audio.music_filter = new AudioLowPassFilter();
+		manager.audio_layer_script = audio;
 		manager.camera_script = new CameraScript();
 		manager.camera_script.camera = new UnityEngine.Camera();
 		manager.overlay_camera = new UnityEngine.Camera();

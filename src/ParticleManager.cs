@@ -74,8 +74,6 @@ namespace Ralvelia
 
 		public int Create(Vector2 pos, Vector2 velocity, Color c1, Color c2, Vector2 scale, float growth, float fade, float alpha, float rot, float rot_speed)
 		{
-			if (max_particles == 0)
-				return -1;
 			int i = NextParticle();
 			particle[i].alive = true;
 			particle[i].position = pos;
@@ -158,11 +156,8 @@ namespace Ralvelia
 			{
 				Vector2 dir = game.RandomUnitVector();
 				int p = Create(pos + dir * dist, dir * -Random.Range(speed_min, speed_max), c1, c2, scale, Random.Range(growth_min, growth_max), fade, alpha, game.VectorToAngle(dir), 0f);
-				if (p > -1)
-				{
-					particle[p].falling = true;
-					particle[p].well = pos;
-				}
+				particle[p].falling = true;
+				particle[p].well = pos;
 			}
 		}
 

@@ -413,6 +413,8 @@ namespace Ralvelia
 		{
 			Vector2 center = SCREEN_CENTER;
 
+			if (paused)
+				slowdown = false;
 			if (!paused)
 			{
 				if (sub_state == 4 || sub_state == 5)

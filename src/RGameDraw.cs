@@ -16,34 +16,20 @@ namespace Ralvelia
 			atlas_left_top = new Vector2[atlas_coordinates.Length];
 			atlas_right_bottom = new Vector2[atlas_coordinates.Length];
 			atlas_sprite_size = new Vector2[atlas_coordinates.Length];
-			atlas_left_top_b = new Vector2[atlas_coordinates.Length];
-			atlas_right_bottom_b = new Vector2[atlas_coordinates.Length];
 			atlas_sprite_size_b = new Vector2[atlas_coordinates.Length];
 			for (int i = 0; i < atlas_coordinates.Length; i++)
 			{
 				atlas_coordinates[i].left = (i % (atlas_width / ATLAS_CELL)) * ATLAS_CELL;
 				atlas_coordinates[i].top = (i / (atlas_width / ATLAS_CELL)) * ATLAS_CELL;
-				atlas_coordinates[i].width = ATLAS_CELL;
-				atlas_coordinates[i].height = ATLAS_CELL;
 				atlas_left_top[i] = new Vector2((float)atlas_coordinates[i].left / atlas_width, (float)atlas_coordinates[i].top / atlas_height);
 				atlas_right_bottom[i] = new Vector2((float)(atlas_coordinates[i].left + ATLAS_CELL) / atlas_width, (float)(atlas_coordinates[i].top + ATLAS_CELL) / atlas_height);
 				atlas_sprite_size[i] = new Vector2(ATLAS_CELL, ATLAS_CELL);
-				atlas_left_top_b[i] = atlas_left_top[i];
-				atlas_right_bottom_b[i] = atlas_right_bottom[i];
 				atlas_sprite_size_b[i] = atlas_sprite_size[i] / ATLAS_CELL;
 			}
 
-			atlas_left_top_n = new Vector2[atlas_coordinates_n.Length];
-			atlas_right_bottom_n = new Vector2[atlas_coordinates_n.Length];
 			atlas_sprite_size_n = new Vector2[atlas_coordinates_n.Length];
 			for (int i = 0; i < atlas_coordinates_n.Length; i++)
 			{
-				atlas_coordinates_n[i].left = (i % (atlas_width_n / ATLAS_CELL)) * ATLAS_CELL;
-				atlas_coordinates_n[i].top = (i / (atlas_width_n / ATLAS_CELL)) * ATLAS_CELL;
-				atlas_coordinates_n[i].width = ATLAS_CELL;
-				atlas_coordinates_n[i].height = ATLAS_CELL;
-				atlas_left_top_n[i] = new Vector2((float)atlas_coordinates_n[i].left / atlas_width_n, (float)atlas_coordinates_n[i].top / atlas_height_n);
-				atlas_right_bottom_n[i] = new Vector2((float)(atlas_coordinates_n[i].left + ATLAS_CELL) / atlas_width_n, (float)(atlas_coordinates_n[i].top + ATLAS_CELL) / atlas_height_n);
 				atlas_sprite_size_n[i] = new Vector2(ATLAS_CELL, ATLAS_CELL);
 			}
 

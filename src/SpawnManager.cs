@@ -8,7 +8,6 @@ namespace Ralvelia
 		public const float PRACTICE_SPEED = 0.75f;		// "Chilled"
 		public const float MAX_ACCELERATOR = 2f;
 		public const float ACCELERATOR_DECAY = 0.2f;	// a second
-		public const float FINISH_ZOOM = 1.4f;
 
 		// a level's row: the fixed settings, then each scaled setting's value at c_speed 0 and at c_speed 1
 		public const int WIDTH = 0, HEIGHT = 1, CORNER = 2, CAMERA = 3, KILL_GOAL = 4, SWARM_MIN = 5, SWARM_MAX = 6, SHELL_SPAWNS = 7, MAX_NON_BOMBS = 8;
@@ -60,7 +59,7 @@ namespace Ralvelia
 		// Waves by wave_num, Countdown by challenge 0..4, Survival by challenge 5..9
 		public float[] CurrentLevel()
 		{
-			return levels[game.challenge < 0 ? (int)Mathf.Clamp(game.wave_num, 1, 8) - 1 : 8 + game.challenge];
+			return levels[game.challenge < 0 ? game.wave_num - 1 : 8 + game.challenge];
 		}
 
 		// up to n players back in the arena, at its centre offset by (x, y)
@@ -82,7 +81,7 @@ namespace Ralvelia
 			game.d_swarm_min_spawn = (int)l[SWARM_MIN];
 			game.d_swarm_max_spawn = (int)l[SWARM_MAX];
 			game.d_shell_spawns = (int)l[SHELL_SPAWNS];
-			game.d_max_non_bombs = Mathf.Min((int)l[MAX_NON_BOMBS], EnemyManager.MAX_ENEMIES - 4);
+			game.d_max_non_bombs = (int)l[MAX_NON_BOMBS];
 			game.d_boost = 1f;
 
 			game.d_spawn_swarm_min = l[SPAWN_SWARM];
@@ -123,21 +122,16 @@ namespace Ralvelia
 		// each scaled setting from its *_min (c 0) to its *_max (c 1), and on past them
 		public void ScaleChallenge(float c)
 		{
-			game.d_spawn_swarm = Scale(game.d_spawn_swarm_min, game.d_spawn_swarm_max, c);
-			game.d_spawn_bomb = Scale(game.d_spawn_bomb_min, game.d_spawn_bomb_max, c);
-			game.d_spawn_hunter = Scale(game.d_spawn_hunter_min, game.d_spawn_hunter_max, c);
-			game.d_spawn_shell = Scale(game.d_spawn_shell_min, game.d_spawn_shell_max, c);
-			game.d_spawn_blackhole = Scale(game.d_spawn_blackhole_min, game.d_spawn_blackhole_max, c);
-			game.d_swarm_move = Scale(game.d_swarm_move_min, game.d_swarm_move_max, c);
-			game.d_hunter_move = Scale(game.d_hunter_move_min, game.d_hunter_move_max, c);
-			game.d_shell_move = Scale(game.d_shell_move_min, game.d_shell_move_max, c);
-			game.d_player_move = Scale(game.d_player_move_min, game.d_player_move_max, c);
-			game.d_player_acc = Scale(game.d_player_acc_min, game.d_player_acc_max, c);
-		}
-
-		public float Scale(float min, float max, float c)
-		{
-			return Mathf.Max(0f, min + (max - min) * c);
+			game.d_spawn_swarm = game.WeightedAverage(game.d_spawn_swarm_min, game.d_spawn_swarm_max, c);
+			game.d_spawn_bomb = game.WeightedAverage(game.d_spawn_bomb_min, game.d_spawn_bomb_max, c);
+			game.d_spawn_hunter = game.WeightedAverage(game.d_spawn_hunter_min, game.d_spawn_hunter_max, c);
+			game.d_spawn_shell = game.WeightedAverage(game.d_spawn_shell_min, game.d_spawn_shell_max, c);
+			game.d_spawn_blackhole = game.WeightedAverage(game.d_spawn_blackhole_min, game.d_spawn_blackhole_max, c);
+			game.d_swarm_move = game.WeightedAverage(game.d_swarm_move_min, game.d_swarm_move_max, c);
+			game.d_hunter_move = game.WeightedAverage(game.d_hunter_move_min, game.d_hunter_move_max, c);
+			game.d_shell_move = game.WeightedAverage(game.d_shell_move_min, game.d_shell_move_max, c);
+			game.d_player_move = game.WeightedAverage(game.d_player_move_min, game.d_player_move_max, c);
+			game.d_player_acc = game.WeightedAverage(game.d_player_acc_min, game.d_player_acc_max, c);
 		}
 
 		public void IncreaseSpawnAccelerator(float a)
@@ -186,28 +180,18 @@ namespace Ralvelia
 			}
 		}
 
-		// the transition's ends: prev_* from now, next_* for the next wave (or for the finish)
+		// the transition's ends: prev_* from now, next_* the level's (the next wave's; at the finish still the current one's)
 		public void SetNextLevelSize()
 		{
 			game.prev_arena_width = game.arena_width;
 			game.prev_arena_height = game.arena_height;
 			game.prev_arena_corner = game.arena_corner;
 			game.prev_camera_scale = game.camera.scale;
-			if (game.finished)
-			{
-				game.next_arena_width = game.arena_width;
-				game.next_arena_height = game.arena_height;
-				game.next_arena_corner = game.arena_corner;
-				game.next_camera_scale = game.camera.scale * FINISH_ZOOM;
-			}
-			else
-			{
-				float[] l = CurrentLevel();
-				game.next_arena_width = l[WIDTH];
-				game.next_arena_height = l[HEIGHT];
-				game.next_arena_corner = l[CORNER];
-				game.next_camera_scale = l[CAMERA];
-			}
+			float[] l = CurrentLevel();
+			game.next_arena_width = l[WIDTH];
+			game.next_arena_height = l[HEIGHT];
+			game.next_arena_corner = l[CORNER];
+			game.next_camera_scale = l[CAMERA];
 		}
 
 		public void SetLevelParameters(float width, float height, float corner, float camera_scale)

@@ -51,6 +51,18 @@ namespace UnityEngine
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
+
+		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
+	}
+
+	public struct Quaternion
+	{
+		public float x;
+		public float y;
+		public float z;
+		public float w;
+
+		public static Quaternion identity { get { Quaternion q = new Quaternion(); q.w = 1f; return q; } }
 	}
 
 	public struct Color
@@ -283,9 +295,21 @@ namespace UnityEngine
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 	}
 
+	public class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			Shader s = new Shader();
+			s.name = name;
+			return s;
+		}
+	}
+
 	public class Material : Object
 	{
 		public Texture2D mainTexture;
+
+		public Material(Shader shader) { }
 	}
 
 	public class Mesh : Object
@@ -293,24 +317,59 @@ namespace UnityEngine
 		public Vector3[] vertices;
 		public Vector2[] uv;
 		public Color[] colors;
-		public int[] triangles;
+		int[] indices;
+
+		// as in Unity, triangles that index vertices the mesh doesn't have are refused
+		public int[] triangles
+		{
+			get { return indices; }
+			set
+			{
+				foreach (int i in value)
+				{
+					if (vertices == null || i >= vertices.Length)
+					{
+						Console.WriteLine("[engine] Mesh.triangles refused: index " + i + " out of the vertices");
+						return;
+					}
+				}
+				indices = value;
+			}
+		}
 	}
 
-	// No renderer: a mesh handed over is counted, and its non-empty quads with it.
+	// No renderer: a mesh handed over is counted, and its quads (pairs of triangles) up to the first without an area.
 	public static class Graphics
 	{
 		public static int meshes_drawn;
 		public static int quads_drawn;
 
-		public static void DrawMesh(Mesh mesh, Material material, int quads)
+		public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer)
 		{
 			meshes_drawn++;
-			quads_drawn += quads;
+			if (mesh.triangles == null)
+				return;
+			for (int t = 0; t < mesh.triangles.Length; t += 6)
+			{
+				Vector3 a = mesh.vertices[mesh.triangles[t]];
+				Vector3 c = mesh.vertices[mesh.triangles[t + 2]];
+				if (a.x == c.x && a.y == c.y)
+					return;
+				quads_drawn++;
+			}
 		}
 	}
 
 	public class AudioClip : Object
 	{
+		AudioClip() { }
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			AudioClip c = new AudioClip();
+			c.name = name;
+			return c;
+		}
 	}
 
 	// No sound device: a source keeps what it plays and at what volume.
@@ -322,10 +381,17 @@ namespace UnityEngine
 		public bool loop;
 		public bool isPlaying;
 		public AudioClip last_one_shot;
+		public float last_one_shot_volume;
 
 		public void Play() { isPlaying = clip != null; }
 		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c, float volume_scale) { last_one_shot = c; }
+
+		// heard at volume * volume_scale
+		public void PlayOneShot(AudioClip c, float volume_scale)
+		{
+			last_one_shot = c;
+			last_one_shot_volume = volume * volume_scale;
+		}
 	}
 
 	public class AudioLowPassFilter : Component

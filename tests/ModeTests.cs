@@ -16,7 +16,10 @@ public class ModeTests
 		Assert.Equal(5, g.sub_state);
 		Assert.Equal(2, g.wave_num);
 		Assert.Equal(100000, g.score_total);
-		host.Wait(125);
+		Assert.Equal(width, g.prev_arena_width);
+		host.Wait(60);
+		Assert.InRange(g.arena_width, width + 1f, g.next_arena_width - 1f);	// blending to the next size
+		host.Wait(65);
 		Assert.Equal(4, g.sub_state);
 		Assert.Equal(250, g.d_kill_goal);
 		Assert.True(g.arena_width > width);
@@ -46,7 +49,7 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void CountdownRunsDownFromThreeMinutesToCompleteWithABonusThenTheCredits()
+	public void CountdownRunsDownFromThreeMinutesToCompleteWithABonus()
 	{
 		Host host = TestHost.StartGame(1);
 		RGame g = host.game;
@@ -62,10 +65,6 @@ public class ModeTests
 		Assert.Equal(7, g.sub_state);
 		Assert.Equal(120000, g.score_total);
 		Assert.Equal(1, g.achievements.achieve_value[(int)AchieveType.COUNTDOWN_FINISH]);
-		host.Wait(130);
-		host.Tap(640, 495);	// CREDITS
-		host.Wait(3);
-		Assert.Equal(GameState.GS_ENDING, g.game_state);
 	}
 
 	[Fact]

@@ -176,7 +176,10 @@ public class PlayTests
 		Host host = TestHost.StartGame(0);
 		TestHost.ClearArena(host);
 		RGame g = host.game;
+		Input.held.Add(KeyCode.Mouse1);	// paused in meltdown: the pause ends it
+		host.Wait(5);
 		host.Tap(1095, 10);	// PAUSE
+		Input.held.Remove(KeyCode.Mouse1);
 		Assert.True(g.paused);
 		host.Wait(5);
 		host.Tap(640, 495);	// RESUME

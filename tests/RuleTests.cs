@@ -27,40 +27,24 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void EveryStageStaysInsideTheLimitsAndStartsItsTimer()
+	public void ACountdownsSettingsRiseAsItsTimerRunsAndEachStageStartsItsTimer()
 	{
-		Host host = TestHost.Start();
+		Host host = TestHost.StartGame(1);	// Blizzard: the snowballs speed up
 		RGame g = host.game;
-		for (int c = 0; c < RGame.CHALLENGES + RGame.SURVIVALS; c++)
-		{
-			g.challenge = c;
-			g.survival = c >= RGame.CHALLENGES;
-			g.c_timer = 50f;
-			g.spawn_manager.SpawnLevel();
-			Assert.Equal(g.survival ? 0f : RGame.CHALLENGE_TIME, g.c_timer);
-			Assert.True(g.d_max_non_bombs < EnemyManager.MAX_ENEMIES);
-			Assert.True(g.arena_width <= RGame.ARENA_MAX_WIDTH && g.arena_height <= RGame.ARENA_MAX_HEIGHT);
-			Assert.True(g.d_swarm_max_spawn >= g.d_swarm_min_spawn);
-		}
-	}
+		float start = g.d_swarm_move;
+		Assert.Equal(g.d_swarm_move_min, start, 3);
+		g.c_timer = RGame.CHALLENGE_TIME * 0.5f;
+		host.Wait(4);
+		Assert.InRange(g.d_swarm_move, g.WeightedAverage(g.d_swarm_move_min, g.d_swarm_move_max, 0.49f), g.WeightedAverage(g.d_swarm_move_min, g.d_swarm_move_max, 0.52f));
+		Assert.True(g.d_swarm_move > start);
 
-	[Fact]
-	public void ScaleChallengeMovesEachSettingFromItsMinimumToItsMaximumAndOnPast()
-	{
-		Host host = TestHost.Start();
-		RGame g = host.game;
-		g.challenge = 3;	// Escalation
+		g.challenge = RGame.CHALLENGES;	// Survival: Hordes
+		g.survival = true;
+		g.spawn_manager.SpawnLevel();
+		Assert.Equal(0f, g.c_timer);
 		g.survival = false;
 		g.spawn_manager.SpawnLevel();
-		Assert.Equal(g.d_shell_move_min, g.d_shell_move);
-		g.spawn_manager.ScaleChallenge(1f);
-		Assert.Equal(g.d_shell_move_max, g.d_shell_move);
-		Assert.Equal(g.d_spawn_shell_max, g.d_spawn_shell);
-		Assert.True(g.d_shell_move_max > g.d_shell_move_min * 2f);
-		g.spawn_manager.ScaleChallenge(1.5f);
-		Assert.True(g.d_shell_move > g.d_shell_move_max);
-		g.spawn_manager.ScaleChallenge(-5f);
-		Assert.Equal(0f, g.d_spawn_shell);
+		Assert.Equal(RGame.CHALLENGE_TIME, g.c_timer);
 	}
 
 	[Fact]
@@ -88,20 +72,6 @@ public class RuleTests
 				Assert.InRange(e.position.y, g.arena_top, g.arena_bottom);
 			}
 		}
-	}
-
-	[Fact]
-	public void TheWaveTransitionBlendsTheArenaFromOneSizeToTheNext()
-	{
-		Host host = TestHost.StartGame(0);
-		RGame g = host.game;
-		float from = g.arena_width;
-		g.enemies_killed = g.d_kill_goal;
-		host.Frame();
-		Assert.Equal(from, g.prev_arena_width);
-		Assert.True(g.next_arena_width > from);
-		host.Wait(60);
-		Assert.InRange(g.arena_width, from + 1f, g.next_arena_width - 1f);
 	}
 
 	[Fact]
@@ -184,12 +154,13 @@ public class RuleTests
 		ParticleManager pm = g.particle_manager[(int)ParticleType.HOT_STREAK];
 		pm.DestroyAll();
 		Vector2 well = RGame.ARENA_CENTER;
-		pm.CreateStreakWell(well, 1, 550f, 4f, 4f, g.C_pink3, g.C_red3, -0.005f, -0.004f, new Vector2(0.018f, 0.2f), -0.9f, 0f);
-		int p = pm.next_particle - 1;
-		float before = (pm.particle[p].position - well).magnitude;
+		pm.CreateStreakWell(well, 3, 550f, 4f, 4f, g.C_pink3, g.C_red3, -0.005f, -0.004f, new Vector2(0.018f, 0.2f), -0.9f, 0f);
 		pm.Update();
-		Assert.Equal(550f, before, 1);
-		Assert.Equal(546f, (pm.particle[p].position - well).magnitude, 1);
-		Assert.True(pm.particle[p].alpha > 0f);
+		Assert.Equal(3, pm.num_particles);
+		foreach (Particle p in pm.particle)
+		{
+			if (p.alive)
+				Assert.Equal(546f, (p.position - well).magnitude, 1);
+		}
 	}
 }

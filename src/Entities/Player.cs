@@ -75,14 +75,12 @@ namespace Ralvelia
 	{
 		public const float MELTDOWN_DRAIN = 0.4f;	// meter per second of game time
 
-		public int player_num;
 		public float boost_meter;
 		public bool meltdown;
 
 		public Player(RGame g, int n)
 		{
 			game = g;
-			player_num = n;
 			entity_num = n;
 			entity_type = EntityType.PLAYER;
 			size = 20f;
@@ -157,8 +155,6 @@ namespace Ralvelia
 		// an enemy or a blackhole reached the player
 		public void ApplyDamage(Vector2 pos, Vector2 dir, bool strong)
 		{
-			if (!alive)
-				return;
 			Destroy();
 			game.audio.PlayCuePos((int)SoundEffect.player_death, position);
 			game.camera.PlayShake(CameraShakeType.PLAYER_HIT, 1f, false);
@@ -186,12 +182,9 @@ namespace Ralvelia
 			else
 				game.AddScore(500 + rec * ((rec + 1) / 2) * 100);
 			int i = game.ui_manager[0].CreateUIElement(pos, 4000, UIElementType.COMBO_METER2, rec.ToString());
-			if (i > -1)
-			{
-				game.ui_manager[0].ui_element[i].total = rec;
-				game.ui_manager[0].ui_element[i].tex_index = 1;
-				game.ui_manager[0].ui_element[i].PostInitialize();
-			}
+			game.ui_manager[0].ui_element[i].total = rec;
+			game.ui_manager[0].ui_element[i].tex_index = 1;
+			game.ui_manager[0].ui_element[i].PostInitialize();
 			game.camera.PlayShake(CameraShakeType.BIG_EXPLOSION, 1f, true);
 			game.orange_flash = 1f;
 			game.particle_manager[9].CreateSimpleExplosion(pos, 1, game.C_orange5, game.C_yellow6, 0.5f, 0.05f, 0.06f, 1f, 1.2f, 1f);

@@ -14,33 +14,18 @@ namespace Ralvelia
 		public bool music_enabled = true;
 		public bool music_cycle;
 
-		public AudioClip[] fx_clips = new AudioClip[(int)SoundEffect.NUM_SOUNDEFFECTS];
-		public AudioSource[] fx_sources = new AudioSource[(int)SoundEffect.NUM_SOUNDEFFECTS];
+		// the scene's, as its inspector sets them
+		public AudioClip[] fx_clips;
+		public AudioSource[] fx_sources;
 		public float fx_level;
-		public AudioClip[] music_clips = new AudioClip[(int)MusicClip.NUM_MUSIC_CLIPS];
-		public AudioSource music_source = new AudioSource();
-		public AudioLowPassFilter music_filter = new AudioLowPassFilter();
+		public AudioClip[] music_clips;
+		public AudioSource music_source;
+		public AudioLowPassFilter music_filter;
 
 		public int current_music = -1;
 		public int gameplay_track = (int)RGame.MusicType.WAVES;
 		public float music_volume = 1f;
 		public Vector2 listener;
-
-		public UnityAudioLayer()
-		{
-			for (int i = 0; i < fx_clips.Length; i++)
-			{
-				fx_clips[i] = new AudioClip();
-				fx_clips[i].name = ((SoundEffect)i).ToString();
-				fx_sources[i] = new AudioSource();
-			}
-			for (int i = 0; i < music_clips.Length; i++)
-			{
-				music_clips[i] = new AudioClip();
-				music_clips[i].name = ((MusicClip)i).ToString();
-			}
-			music_source.loop = true;
-		}
 
 		public void InitVolumeLevels()
 		{
@@ -70,11 +55,10 @@ namespace Ralvelia
 
 		public void PlayCueVolume(int cue, float volume, float pan)
 		{
-			if (cue < 0 || cue >= fx_clips.Length || fx_level <= 0f)
+			if (fx_level <= 0f)
 				return;
 			fx_sources[cue].panStereo = pan;
-			fx_sources[cue].volume = fx_level * volume;
-			fx_sources[cue].PlayOneShot(fx_clips[cue], fx_sources[cue].volume);
+			fx_sources[cue].PlayOneShot(fx_clips[cue], fx_level * volume);
 		}
 
 		public void UpdateCamera(Vector2 center)

@@ -21,7 +21,9 @@ namespace Ralvelia
 		public Collider box;
 		public UnityEngine.Camera overlay_camera;
 		public int ipowerful = 1;
-		public Material ui_material = new Material();
+		public Material ui_material;
+		public Material base_material;
+		public Material additive_material;
 
 		public RGame game;
 
@@ -38,8 +40,8 @@ namespace Ralvelia
 			itexture_ui = TEXTURE_MAX_UI;
 
 			game = new RGame(this);
-			game.additive_material = new Material();
-			game.base_material = new Material();
+			game.additive_material = additive_material;
+			game.base_material = base_material;
 			SetUITextures();
 			SetGameTextures();
 			game.LoadAtlas();

@@ -32,6 +32,7 @@ namespace Ralvelia
 				triangles[i * 6 + 4] = i * 4 + 2;
 				triangles[i * 6 + 5] = i * 4 + 3;
 			}
+			mesh.vertices = vertices;
 			mesh.triangles = triangles;
 		}
 
@@ -66,7 +67,7 @@ namespace Ralvelia
 			mesh.vertices = vertices;
 			mesh.uv = uvs;
 			mesh.colors = colors;
-			Graphics.DrawMesh(mesh, material, num_quads);
+			Graphics.DrawMesh(mesh, Vector3.zero, Quaternion.identity, material, 0);
 		}
 	}
 }
