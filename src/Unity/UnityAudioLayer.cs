@@ -13,11 +13,11 @@ namespace Ralvelia
 		public float volume_fx = 1f;
 		public bool music_enabled = true;
 		public bool music_cycle;
+		public float fx_level;
 
 		// the scene's, as its inspector sets them
 		public AudioClip[] fx_clips;
 		public AudioSource[] fx_sources;
-		public float fx_level;
 		public AudioClip[] music_clips;
 		public AudioSource music_source;
 		public AudioLowPassFilter music_filter;
