@@ -42,6 +42,7 @@ public class RuleTests
 		g.survival = true;
 		g.spawn_manager.SpawnLevel();
 		Assert.Equal(0f, g.c_timer);
+		g.challenge = 1;	// Countdown's next stage
 		g.survival = false;
 		g.spawn_manager.SpawnLevel();
 		Assert.Equal(RGame.CHALLENGE_TIME, g.c_timer);
