@@ -325,7 +325,7 @@ namespace Ralvelia
 				}
 				break;
 			case 4:
-				ending_fade = Mathf.Max(0.0f, 1.0f-ending_fade);
+				ending_fade = Mathf.Max(0.0f, 1.0f-state_timer);
 				fade_fill = state_timer;
 				if (state_timer >= 1.0f)
 				{

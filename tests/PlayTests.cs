@@ -64,7 +64,7 @@ public class PlayTests
 
 		Assert.Equal(6, g.enemies_killed);
 		Assert.Equal(6, g.combo_biggest);
-		Assert.Equal((500 + 6 * 3 * 100), g.score_total);
+		Assert.Equal((500 + 21 * 100), g.score_total);
 		Assert.True(TestHost.Shows(g, 0, UIElementType.COMBO_METER));
 		Assert.Equal(6, g.item_manager.num_items);
 
@@ -73,6 +73,11 @@ public class PlayTests
 		Assert.Equal(0, g.item_manager.num_items);
 		Assert.Equal(0.5f + 6 * 0.005f, p.boost_meter, 3);
 		Assert.True(p.alive);
+
+		// a full pool: each new spark takes the place of one already there, round the pool
+		for (int i = 0; i < 2 * ItemManager.MAX_ITEMS; i++)
+			g.item_manager.CreateItem(p.position + Vector2.right * 600f, ItemType.SPARK);
+		Assert.True(g.item_manager.item[g.item_manager.next_item].alive);
 	}
 
 	[Fact]
@@ -85,8 +90,10 @@ public class PlayTests
 		Enemy bomb = g.enemy_manager.enemy[0];
 		host.Wait(5);
 		Assert.Equal(1, bomb.ignite);
-		host.Wait(120);
+		for (int i = 0; i < 120 && bomb.alive; i++)
+			host.Frame();
 		Assert.False(bomb.alive);
+		Assert.True(g.purple_flash < 0.5f);	// its flash is as strong as it is near
 		Assert.Equal(500, g.score_total);
 	}
 
@@ -130,6 +137,7 @@ public class PlayTests
 
 		Assert.Equal(0, TestHost.AliveEnemies(g));
 		Assert.Equal(8, g.enemies_killed);
+		Assert.Equal(500 + 36 * 100, g.score_total);
 		Assert.True(TestHost.Shows(g, 0, UIElementType.COMBO_METER2));
 		Assert.Equal(1, g.achievements.achieve_value[(int)AchieveType.COUNT_NOVAS]);
 		Assert.True(g.player_manager.player[0].alive);

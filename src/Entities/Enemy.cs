@@ -302,7 +302,7 @@ public class Enemy : EntityBase {
 						if (game.survival) {
 							game.AddScoreSilent(rec*500);
 						} else {
-							game.AddScore((500+rec*((rec+1)/2)*100)*m);
+							game.AddScore((500+rec*(rec+1)/2*100)*m);
 						}
 						game.spawn_manager.IncreaseSpawnAccelerator(Mathf.Min(0.5f, rec*0.01f));
 						if (rec > 0 || m > 1) {
@@ -322,7 +322,7 @@ public class Enemy : EntityBase {
 					var distn = game.ClosestPlayerDistance(position);
 					var distval = (1100-distn)/5000f;
 					if (distval > 0)
-						game.purple_flash = Mathf.Max(1f, game.purple_flash+distval);
+						game.purple_flash = Mathf.Min(1f, game.purple_flash+distval);
 				} else {
 					game.particle_manager[0].CreateBGExplosion(position, color, color2, 0.4f, 0.6f, 1f, 1.5f, 0.5f);
 				}

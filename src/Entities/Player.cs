@@ -180,7 +180,7 @@ namespace Ralvelia
 			if (game.survival)
 				game.AddScoreSilent(rec * 500);
 			else
-				game.AddScore(500 + rec * ((rec + 1) / 2) * 100);
+				game.AddScore(500 + rec * (rec + 1) / 2 * 100);
 			int i = game.ui_manager[0].CreateUIElement(pos, 4000, UIElementType.COMBO_METER2, rec.ToString());
 			game.ui_manager[0].ui_element[i].total = rec;
 			game.ui_manager[0].ui_element[i].tex_index = 1;

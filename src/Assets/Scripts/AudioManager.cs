@@ -35,8 +35,8 @@ public enum MusicClip
 
 public enum SoundCue
 {
-	INTERFACE_MENU_SUBMIT = SoundEffect.ui_move,
-	INTERFACE_MENU_BACK = SoundEffect.ui_select,
-	GAMEPLAY_START = SoundEffect.player_spawn,
-	MENU_TRANSITION = SoundEffect.complete_wave
+	INTERFACE_MENU_SUBMIT = (int)SoundEffect.ui_move,
+	INTERFACE_MENU_BACK = (int)SoundEffect.ui_select,
+	GAMEPLAY_START = (int)SoundEffect.player_spawn,
+	MENU_TRANSITION = (int)SoundEffect.complete_wave
 };

@@ -65,9 +65,9 @@ namespace Ralvelia {
 				}
 			}
 			else {
-				next_item++;
+				next_item = (next_item+1)%MAX_ITEMS;
 				while (item[next_item].type != ItemType.SPARK) {
-					next_item++;
+					next_item = (next_item+1)%MAX_ITEMS;
 				}
 				num_items--;
 			}
@@ -282,7 +282,7 @@ namespace Ralvelia {
 					if (timer < 10) {
 						flicker = !flicker;
 						if (!flicker) {
-							scale.x = scale.y = Random.Range(0.035f, 0.050f);
+							scale.x = scale.y = Random.Range(0.035f, 0.050f) * game.atlas_sprite_size_b[texture_index].x;
 						}
 					}
 					if (timer < 0) {
