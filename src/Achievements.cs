@@ -26,12 +26,12 @@ namespace Ralvelia
 				variety_survival_score[j] = false;
 			}
 			game = gm;
-			achieve_names = new string[19];
-			achieve_goal = new long[19];
-			achieve_value = new long[19];
-			achieve_complete = new bool[19];
+			achieve_names = new string[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_goal = new long[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_value = new long[(int)AchieveType.NUM_ACHIEVEMENTS];
+			achieve_complete = new bool[(int)AchieveType.NUM_ACHIEVEMENTS];
 			int k;
-			for (k = 0; k < 19; k++)
+			for (k = 0; k < (int)AchieveType.NUM_ACHIEVEMENTS; k++)
 			{
 				achieve_value[k] = (long)0;
 				achieve_complete[k] = false;
@@ -79,7 +79,7 @@ namespace Ralvelia
 		public int GetAchievementCount()
 		{
 			int num = 0;
-			for (int i = 0; i < 19; i++)
+			for (int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++)
 			{
 				if (achieve_complete[i])
 				{
@@ -140,9 +140,9 @@ namespace Ralvelia
 		public bool AchieveVariety(int type, int variety)
 		{
 			int num = type;
-			if (num != 13)
+			if (num != (int)AchieveType.COUNTDOWN_VARIETY_SCORE)
 			{
-				if (num != 10)
+				if (num != (int)AchieveType.SURVIVAL_VARIETY_SCORE)
 				{
 					return false;
 				}

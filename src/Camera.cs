@@ -115,10 +115,10 @@ namespace Ralvelia
 		public Camera(RGame g)
 		{
 			game = g;
-			shake_type = new CameraShakeType[10];
-			shake_strength = new float[10];
-			shake_time = new float[10];
-			shake_active = new bool[10];
+			shake_type = new CameraShakeType[MAX_ACTIVE_SHAKES];
+			shake_strength = new float[MAX_ACTIVE_SHAKES];
+			shake_time = new float[MAX_ACTIVE_SHAKES];
+			shake_active = new bool[MAX_ACTIVE_SHAKES];
 			next_shake = 0;
 		}
 		
@@ -205,7 +205,7 @@ namespace Ralvelia
 		{
 			if (replace)
 			{
-				for (int i = 0; i < 10; i++)
+				for (int i = 0; i < MAX_ACTIVE_SHAKES; i++)
 				{
 					if (cst == shake_type[i] && shake_active[i])
 					{
@@ -219,13 +219,13 @@ namespace Ralvelia
 			shake_time[next_shake] = 0f;
 			shake_strength[next_shake] = s;
 			shake_active[next_shake] = true;
-			next_shake = (next_shake + 1) % 10;
+			next_shake = (next_shake + 1) % MAX_ACTIVE_SHAKES;
 		}
 		
 		public void CalculateShakes()
 		{
 			shake = Vector2.zero;
-			for (int i = 0; i < 10; i++)
+			for (int i = 0; i < MAX_ACTIVE_SHAKES; i++)
 			{
 				if (shake_active[i])
 				{

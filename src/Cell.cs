@@ -16,9 +16,9 @@ namespace Ralvelia
 		
 		public void Initialize()
 		{
-			object_nums = new int[64];
-			object_types = new EntityType[64];
-			for (int i = 0; i < 64; i++)
+			object_nums = new int[MAX_OBJECTS];
+			object_types = new EntityType[MAX_OBJECTS];
+			for (int i = 0; i < MAX_OBJECTS; i++)
 			{
 				object_nums[i] = -1;
 				object_types[i] = EntityType.NONE;
@@ -29,7 +29,7 @@ namespace Ralvelia
 		
 		public void Reset()
 		{
-			for (int i = 0; i < 64; i++)
+			for (int i = 0; i < MAX_OBJECTS; i++)
 			{
 				object_nums[i] = -1;
 				object_types[i] = EntityType.NONE;
@@ -39,7 +39,7 @@ namespace Ralvelia
 		
 		public void Add(int obj_index, EntityType obj_type)
 		{
-			if (num_objs == 64)
+			if (num_objs == MAX_OBJECTS)
 			{
 				Debug.Log("You tried to add an object to a cell that is maxed out");
 				return;

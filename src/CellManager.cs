@@ -58,8 +58,8 @@ namespace Ralvelia
 		public int GetCellFromPosition(Vector2 pos)
 		{
 			Vector2 vector = pos + CELL_OFFSET;
-			int num = (int)vector.x / 40 - 1;
-			int num2 = (int)vector.y / 40 - 1;
+			int num = (int)vector.x / CELL_SIZE - 1;
+			int num2 = (int)vector.y / CELL_SIZE - 1;
 			return num + num2 * cell_rows;
 		}
 		
@@ -68,8 +68,8 @@ namespace Ralvelia
 			Vector2 zero = Vector2.zero;
 			int num = i / cell_rows;
 			int num2 = i - num * cell_rows;
-			zero.x = (float)((num2 + 1) * 40) - CELL_POSITION.x;
-			zero.y = (float)((num + 1) * 40) - CELL_POSITION.y;
+			zero.x = (float)((num2 + 1) * CELL_SIZE) - CELL_POSITION.x;
+			zero.y = (float)((num + 1) * CELL_SIZE) - CELL_POSITION.y;
 			return zero;
 		}
 		

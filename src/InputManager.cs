@@ -173,13 +173,13 @@ namespace Ralvelia {
 			{
 				if (Input.GetKeyDown(KeyCode.A)) 
 				{
-					int achieve_num = 17;
+					int achieve_num = (int)AchieveType.WAVES_FINISH;
 					game.NewAchievement(game.achievements.achieve_names[achieve_num], achieve_num);
-					achieve_num = 18;
+					achieve_num = (int)AchieveType.WAVES_HIGHEST_SCORE;
 					game.NewAchievement(game.achievements.achieve_names[achieve_num], achieve_num);
-					achieve_num = 1;
+					achieve_num = (int)AchieveType.COUNT_PLAYTIME;
 					game.NewAchievement(game.achievements.achieve_names[achieve_num], achieve_num);
-					achieve_num = 0;
+					achieve_num = (int)AchieveType.COUNT_TOTAL_SCORE;
 					game.NewAchievement(game.achievements.achieve_names[achieve_num], achieve_num);
 				}
 			}

@@ -136,16 +136,16 @@ namespace Ralvelia {
 					switch (type) {
 						case ItemType.SUPERSPARK:
 						{
-							game.particle_manager[0].CreateBGExplosion(position, game.C_orange5, game.C_yellow5, 0.5f, 0.6f, 0.8f, 1.0f, 0.8f);
-							game.audio.PlayCuePos(9, position);
+							game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, game.C_orange5, game.C_yellow5, 0.5f, 0.6f, 0.8f, 1.0f, 0.8f);
+							game.audio.PlayCuePos((int)SoundEffect.nova_explode, position);
 							break;
 						}
 						case ItemType.SPARK:
 						{
-							game.particle_manager[0].CreateBGExplosion(position, game.C_red4, game.C_orange4, 0.3f, 0.4f, 0.6f, 1.0f, 0.3f);
-							game.particle_manager[5].CreateSimpleExplosion(position, 1, game.C_orange5, game.C_yellow5, Random.Range(0.06f, 0.08f), 0.003f, 0.004f, 3f, 4f, 2f);
+							game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, game.C_red4, game.C_orange4, 0.3f, 0.4f, 0.6f, 1.0f, 0.3f);
+							game.particle_manager[(int)ParticleType.HOT_SPARK].CreateSimpleExplosion(position, 1, game.C_orange5, game.C_yellow5, Random.Range(0.06f, 0.08f), 0.003f, 0.004f, 3f, 4f, 2f);
 							if (game.sound_shield < 1) {
-								game.audio.PlayCuePos(11, position);
+								game.audio.PlayCuePos((int)SoundEffect.pickup_spark, position);
 								game.sound_shield++;
 							}
 							break;
@@ -187,8 +187,8 @@ namespace Ralvelia {
 			switch (type) {
 				case ItemType.SUPERSPARK:
 				{
-					texture_index = 19;
-					texture_index2 = 17;
+					texture_index = (int)AtlasIndex.GRADIENT_CIRCLE_MID;
+					texture_index2 = (int)AtlasIndex.FX_RING4;
 					scale.x = scale.y = 0.050f * game.atlas_sprite_size_b[texture_index].x;
 					scale2.x = scale2.y = 0.16f * game.atlas_sprite_size_b[texture_index2].x;
 					size = 60f;
@@ -200,14 +200,14 @@ namespace Ralvelia {
 					
 					timer = 65f + pulse;
 
-					game.audio.PlayCuePos(10, position);
+					game.audio.PlayCuePos((int)SoundEffect.nova_spawn, position);
 					fade_speed = 2f;
 					break;
 				}
 				case ItemType.SPARK:
 				{
-					texture_index = 19;
-					texture_index2 = 20;
+					texture_index = (int)AtlasIndex.GRADIENT_CIRCLE_MID;
+					texture_index2 = (int)AtlasIndex.HOT_STREAK1;
 					scale.x = 0.12f * game.atlas_sprite_size_b[texture_index].x;
 					scale2.x = 0.055f * game.atlas_sprite_size_b[texture_index2].x;
 					scale.y = scale.x;
@@ -225,9 +225,9 @@ namespace Ralvelia {
 				}
 				case ItemType.BLACKHOLE:
 				{
-					texture_index = 21;
-					texture_index2 = 22;
-					texture_index3 = 4;
+					texture_index = (int)AtlasIndex.ITEM_BLACKHOLE1;
+					texture_index2 = (int)AtlasIndex.ITEM_BLACKHOLE1H;
+					texture_index3 = (int)AtlasIndexN.ITEM_BLACKHOLE1N;
 					scale.x =     1.18f * game.atlas_sprite_size_b[texture_index].x;
 					scale2.x =    1.1f * game.atlas_sprite_size_b[texture_index2].x;
 					scale.y = scale.x;
@@ -239,11 +239,11 @@ namespace Ralvelia {
 					color4 = game.C_pink5;
 					timer = 10;
 					game.blackhole_num = item_num;
-					game.audio.PlayCuePos(1, position);
-					game.particle_manager[0].CreateSimpleExplosion(position, 1, game.C_red4, game.C_pink5, 0.1f, 0.040f, 0.045f, 0.8f, 0.9f, 1.1f);
-					game.particle_manager[5].CreateSimpleExplosion(position, 1, game.C_pink4, game.C_red4, 0.1f, 0.040f, 0.050f, 0.40f, 0.50f, 0.60f);
-					game.particle_manager[4].CreateSimpleExplosionOffset(position, 50, game.C_red4, game.C_pink5, 3f, 4f, 0.080f, 0.090f, -0.0012f, -0.0010f, 0.40f, 0.6f, 0.9f, 15f);
-					game.particle_manager[4].CreateSimpleExplosionOffset(position, 30, game.C_red4, game.C_pink5, 5f, 8f, 0.080f, 0.090f, -0.0012f, -0.0010f, 0.40f, 0.6f, 0.9f, 20f);
+					game.audio.PlayCuePos((int)SoundEffect.blackhole_spawn, position);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosion(position, 1, game.C_red4, game.C_pink5, 0.1f, 0.040f, 0.045f, 0.8f, 0.9f, 1.1f);
+					game.particle_manager[(int)ParticleType.HOT_SPARK].CreateSimpleExplosion(position, 1, game.C_pink4, game.C_red4, 0.1f, 0.040f, 0.050f, 0.40f, 0.50f, 0.60f);
+					game.particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(position, 50, game.C_red4, game.C_pink5, 3f, 4f, 0.080f, 0.090f, -0.0012f, -0.0010f, 0.40f, 0.6f, 0.9f, 15f);
+					game.particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(position, 30, game.C_red4, game.C_pink5, 5f, 8f, 0.080f, 0.090f, -0.0012f, -0.0010f, 0.40f, 0.6f, 0.9f, 20f);
 					break;
 				}
 			}
@@ -270,7 +270,7 @@ namespace Ralvelia {
 					rotation = pulse;
 					
 					if (game.frame_counter_4 == (item_num%4)) {
-						game.particle_manager[1].CreateSimpleExplosion(position, 1, game.C_red4, game.C_orange5, 0.2f, 
+						game.particle_manager[(int)ParticleType.BG_CONE].CreateSimpleExplosion(position, 1, game.C_red4, game.C_orange5, 0.2f, 
 							0.005f, 0.007f, 0.9f, 1.5f, 0.6f);
 					}
 					
@@ -333,11 +333,11 @@ namespace Ralvelia {
 					temp.y = 0.2f;
 					
 					if (alternate) {
-						game.particle_manager[4].CreateStreakWell(position, 1, 550, 4.0f*alpha, 7.0f*alpha, game.C_pink3, game.C_red3, -0.005f, -0.0040f, 
+						game.particle_manager[(int)ParticleType.HOT_STREAK].CreateStreakWell(position, 1, 550, 4.0f*alpha, 7.0f*alpha, game.C_pink3, game.C_red3, -0.005f, -0.0040f, 
 							temp, -0.9f, 0.0f);
 					}
 					else {
-						game.particle_manager[4].CreateStreakWell(position, 1, 450, 5.0f*alpha, 8.0f*alpha, game.C_pink4, game.C_red4, -0.005f, -0.0040f, 
+						game.particle_manager[(int)ParticleType.HOT_STREAK].CreateStreakWell(position, 1, 450, 5.0f*alpha, 8.0f*alpha, game.C_pink4, game.C_red4, -0.005f, -0.0040f, 
 							temp, -1.0f, 0.0f);
 					}
 
@@ -349,7 +349,7 @@ namespace Ralvelia {
 					
 					if (timer < 0) {
 						if (!fade_die) {
-							game.audio.PlayCuePos(0, position);
+							game.audio.PlayCuePos((int)SoundEffect.blackhole_die, position);
 							fade_die = true;
 							timer = 1;
 						}
@@ -410,7 +410,7 @@ namespace Ralvelia {
 									game.player_manager.player[i].StartFire(position);
 									Destroy(i);
 
-									game.achievements.AchieveAdd(4);
+									game.achievements.AchieveAdd((int)AchieveType.COUNT_NOVAS);
 								}
 								break;
 							}
@@ -428,7 +428,7 @@ namespace Ralvelia {
                                 }
 								Destroy(i);
 			
-								game.achievements.AchieveAdd(3);
+								game.achievements.AchieveAdd((int)AchieveType.COUNT_SPARKS);
 								break;
 							}
 						}

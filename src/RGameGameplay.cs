@@ -376,7 +376,7 @@ namespace Ralvelia
 			ui_manager[1].Update(true);
 			ui_manager[2].Update(true);
 
-			for (int i = 0; i < 10; ++i)
+			for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i)
 				particle_manager[i].DestroyAll();
 			
 			BackgroundUpdate();
@@ -392,7 +392,7 @@ namespace Ralvelia
 			enemy_manager.DestroyAll();
 			item_manager.DestroyAll();
 			cell_manager.ResetCells();
-			for (int i = 0; i < 10; ++i)
+			for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i)
 				particle_manager[i].DestroyAll();
 
 			enemies_killed = 0;
@@ -569,7 +569,7 @@ namespace Ralvelia
 							sub_state = 7;
 							ui_manager[1].CreateUIElement(SCREEN_CENTER, 7000, UIElementType.LEVEL_UP, "COMPLETE!");
 							spawn_manager.SetNextLevelSize();
-							achievements.AchieveAdd(16);
+							achievements.AchieveAdd((int)AchieveType.COUNTDOWN_FINISH);
 						}
 					}
 					else if (enemies_killed >= d_kill_goal)
@@ -578,7 +578,7 @@ namespace Ralvelia
 						state_timer = 0.0f;
 						enemies_killed = 0;
 						audio.PlayCue((int)SoundCue.MENU_TRANSITION);
-						achievements.AchieveMax(17, wave_num);
+						achievements.AchieveMax((int)AchieveType.WAVES_FINISH, wave_num);
 						AddScore(100000 * wave_num);
 						if (wave_num >= 8)
 						{
@@ -597,8 +597,8 @@ namespace Ralvelia
 					}
 					if (explode)
 					{
-						particle_manager[4].CreateSimpleExplosionOffset(player_manager.player[0].position, 50, C_orange4, C_yellow5, 2.5f, 3.0f, 0.07f, 0.08f, -0.0012f, -0.0010f, 0.3f, RGame.smooth_in, 0.9f, 15);
-						particle_manager[4].CreateSimpleExplosionOffset(player_manager.player[0].position, 80, C_orange5, C_yellow5, 4.0f, 6.5f, 0.05f, 0.06f, -0.0010f, -0.0008f, 0.3f, RGame.smooth_in, 0.9f, 25);
+						particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(player_manager.player[0].position, 50, C_orange4, C_yellow5, 2.5f, 3.0f, 0.07f, 0.08f, -0.0012f, -0.0010f, 0.3f, RGame.smooth_in, 0.9f, 15);
+						particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(player_manager.player[0].position, 80, C_orange5, C_yellow5, 4.0f, 6.5f, 0.05f, 0.06f, -0.0010f, -0.0008f, 0.3f, RGame.smooth_in, 0.9f, 25);
 					}
 						
 
@@ -609,7 +609,7 @@ namespace Ralvelia
 						sub_state = 6;
 						brightness_overload = 0.1f;
 						death_filter = 0.1f;
-						achievements.AchieveAdd(5);
+						achievements.AchieveAdd((int)AchieveType.COUNT_DEATHS);
 					}
 					break;
 				case 5: case 7: // transition to next stage
@@ -621,10 +621,10 @@ namespace Ralvelia
 
 					spawn_manager.SetLevelParameters(transition_width, transition_height, transition_corner, transition_camera_scale);
 					
-					add_radius_screen = 1280.0f * state_timer * smooth_in / camera.scale;
+					add_radius_screen = VIEWPORT_WIDTH * state_timer * smooth_in / camera.scale;
 					CreateExplosion(player_manager.player[0].position, add_radius_screen, add_radius_screen * 1.2f, 0.2f, false);
 					if (frame_counter_3 == 0)
-						particle_manager[1].CreateSimpleExplosion(player_manager.player[0].position, 1, C_red4, C_yellow5, 0.2f + state_timer * 1.0f, 0.01f, 0.02f, 1.0f, 1.1f, RGame.smooth_in);
+						particle_manager[(int)ParticleType.BG_CONE].CreateSimpleExplosion(player_manager.player[0].position, 1, C_red4, C_yellow5, 0.2f + state_timer * 1.0f, 0.01f, 0.02f, 1.0f, 1.1f, RGame.smooth_in);
 
 					player_manager.player[0].AddBoost(0.025f);
 					bg_rot = state_timer * DEGREES_180;
@@ -650,13 +650,13 @@ namespace Ralvelia
 					}
 					break;
 				case 6: // player death
-					add_radius_screen = 1280.0f * state_timer * smooth_in / camera.scale;
+					add_radius_screen = VIEWPORT_WIDTH * state_timer * smooth_in / camera.scale;
 					CreateExplosion(player_manager.player[0].position, add_radius_screen, add_radius_screen * 1.2f, 0.1f, false);
 					
 					camera.PlayShake(CameraShakeType.ENEMY_DIE, ((2.0f - state_timer) * 0.2f), true);
 
-					particle_manager[4].CreateSimpleExplosionOffset(player_manager.player[0].position, (int)((4+(int)(8.0f*state_timer))*FRAMETIME_RATIO), C_orange5, C_yellow5, 0.0f, 2.0f, 0.07f, 0.08f, -0.0020f, -0.0018f, -2.0f, -1.5f, 0.0f, add_radius_screen+10.0f);
-					particle_manager[0].CreateSimpleExplosionOffset(player_manager.player[0].position, (int)((4+(int)(8.0f*state_timer))*FRAMETIME_RATIO), C_orange4, C_orange7, 0.0f, 2.0f, 0.1f, 0.11f, -0.0025f, -0.0022f, -2.0f, -1.5f, 0.0f, add_radius_screen+10.0f);
+					particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(player_manager.player[0].position, (int)((4+(int)(8.0f*state_timer))*FRAMETIME_RATIO), C_orange5, C_yellow5, 0.0f, 2.0f, 0.07f, 0.08f, -0.0020f, -0.0018f, -2.0f, -1.5f, 0.0f, add_radius_screen+10.0f);
+					particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosionOffset(player_manager.player[0].position, (int)((4+(int)(8.0f*state_timer))*FRAMETIME_RATIO), C_orange4, C_orange7, 0.0f, 2.0f, 0.1f, 0.11f, -0.0025f, -0.0022f, -2.0f, -1.5f, 0.0f, add_radius_screen+10.0f);
 					brightness_overload = 0.1f + (state_timer * 0.5f);
 					death_filter = Mathf.Min(1.0f, death_filter + 0.03f);
 					if (state_timer >= 2.0f)
@@ -698,7 +698,7 @@ namespace Ralvelia
 					spawn_manager.Update();
 					item_manager.Update();
 
-					for (int i = 0; i < 10; ++i)
+					for (int i = 0; i < (int)ParticleType.NUM_PARTICLE_TYPES; ++i)
 						particle_manager[i].Update();
 				}
 				ui_manager[0].Update(true);

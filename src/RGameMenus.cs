@@ -141,9 +141,9 @@ namespace Ralvelia
             Vector2 pos = PositionTransform(v);
             buffer *= camera.scale_out;
             if (pos.x + buffer < 0) return false;
-            if (pos.x - buffer > 1280) return false;
+            if (pos.x - buffer > VIEWPORT_WIDTH) return false;
             if (pos.y + buffer < 0) return false;
-            if (pos.y - buffer > 720) return false;
+            if (pos.y - buffer > VIEWPORT_HEIGHT) return false;
             return true;
         }
 
@@ -301,8 +301,8 @@ namespace Ralvelia
         public Vector2 RandomScreenOffset(float offset)
         {
             Vector2 r = Vector2.zero;
-            r.x = UnityEngine.Random.Range(RGame.SIDE_BORDER + offset, 1280 - (RGame.SIDE_BORDER + offset));
-            r.y = UnityEngine.Random.Range(RGame.TOP_BORDER + offset, 720 - (RGame.TOP_BORDER + offset));
+            r.x = UnityEngine.Random.Range(RGame.SIDE_BORDER + offset, VIEWPORT_WIDTH - (RGame.SIDE_BORDER + offset));
+            r.y = UnityEngine.Random.Range(RGame.TOP_BORDER + offset, VIEWPORT_HEIGHT - (RGame.TOP_BORDER + offset));
             return r;
         }
 
@@ -532,7 +532,7 @@ namespace Ralvelia
                 }
                 if (last_selection != menu_selection && menu_selection > -1)
                 {
-                    audio.PlayCue(17);
+                    audio.PlayCue((int)SoundEffect.ui_move);
                     return true;
                 }
             }
@@ -559,7 +559,7 @@ namespace Ralvelia
                         this.sub_state = 1;
                         this.menu_state = 0;
                         this.menu_selection = -1;
-                        this.audio.PlayMusic(0);
+                        this.audio.PlayMusic((int)MusicType.MENU);
                     }
                     break;
                 case 1:
@@ -571,20 +571,20 @@ namespace Ralvelia
                                 UnityManager.itexture_ui = this.NextTextureUI(UnityManager.itexture_ui);
                                 this.game_manager.SetUITextures();
                                 Resources.UnloadUnusedAssets();
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 1:
                                 UnityManager.itexture = this.NextTexture(UnityManager.itexture);
                                 this.game_manager.SetGameTextures();
                                 Resources.UnloadUnusedAssets();
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 10:
                                 this.sub_state = 0;
                                 this.state_timer = 0f;
                                 this.next_game_state = GameState.GS_MAIN_MENU;
                                 this.ui_manager[1].DestroyAll();
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                         }
                     }
@@ -625,7 +625,7 @@ namespace Ralvelia
                         this.sub_state = 1;
                         this.menu_state = 0;
                         this.menu_selection = -1;
-                        this.audio.PlayMusic(0);
+                        this.audio.PlayMusic((int)MusicType.MENU);
                     }
                     break;
                 case 1:
@@ -635,23 +635,23 @@ namespace Ralvelia
                         {
                             case 6:
                                 Application.OpenURL("market://details?id=com.ralvelia.crush");
-                                audio.PlayCue(19);
+                                audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 2:
                                 Application.OpenURL("market://details?id=com.ralvelia.ballistic");
-                                audio.PlayCue(19);
+                                audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 3:
                                 Application.OpenURL("market://details?id=com.ralvelia.inferno");
-                                audio.PlayCue(19);
+                                audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 4:
                                 Application.OpenURL("market://details?id=com.ralvelia.slydris");
-                                audio.PlayCue(19);
+                                audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 5:
                                 Application.OpenURL("market://details?id=com.ralvelia.bombcats");
-                                audio.PlayCue(19);
+                                audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 10:
                                 this.more_games_version = 0;
@@ -660,7 +660,7 @@ namespace Ralvelia
                                 this.state_timer = 0f;
                                 this.next_game_state = GameState.GS_MAIN_MENU;
                                 this.ui_manager[1].DestroyAll();
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                         }
                     }
@@ -685,7 +685,7 @@ namespace Ralvelia
                         this.sub_state = 1;
                         this.menu_state = 0;
                         this.menu_selection = -1;
-                        this.audio.PlayMusic(0);
+                        this.audio.PlayMusic((int)MusicType.MENU);
                     }
                     break;
                 case 1:
@@ -714,25 +714,25 @@ namespace Ralvelia
                     case 0:
                         this.option_volume_sfx = (this.option_volume_sfx + 1) % 5;
                         this.ResetSound();
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Music Volume
                     case 1:
                         this.option_volume_music = (this.option_volume_music + 1) % 5;
                         this.ResetSound();
                         if (option_volume_music == 1) audio.PlayCurrentTrack();
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Camera Xmode
                     case 2:
                         this.option_xcam = !this.option_xcam;
                         this.camera.Update();
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Control Type
                     case 3:
                         this.control_type = (this.control_type + 1) % 3;
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         if (control_type == 2)
                         {
                             Screen.sleepTimeout = SleepTimeout.NeverSleep;
@@ -748,7 +748,7 @@ namespace Ralvelia
                         {
                             this.aim_sensitivity = (this.aim_sensitivity % 3) + 1;
                         }
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Assist/Buffer
                     case 5:
@@ -775,7 +775,7 @@ namespace Ralvelia
                                 aim_max = aim_buffer_max[aim_buffer];
                             }
                         }
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Back out
                     case 6:
@@ -793,12 +793,12 @@ namespace Ralvelia
                             this.ui_manager[2].DestroyAll();
                         }
                         this.menu_selection = -1;
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     case 7:
                         this.color_scheme = (this.color_scheme + 1) % 7;
                         this.UpdateColorScheme();
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                     //Advanced
                     case 8:
@@ -806,7 +806,7 @@ namespace Ralvelia
                         this.sub_state = 0;
                         this.next_game_state = GameState.GS_GRAPHICS;
                         this.ui_manager[1].DestroyAll();
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         break;
                 }
             }
@@ -831,7 +831,7 @@ namespace Ralvelia
                             this.pause_state = 6;
                             this.menu_selection = -1;
                         }
-                        this.audio.PlayCue(19);
+                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                     }
                 }
             }
@@ -853,7 +853,7 @@ namespace Ralvelia
                 case 0:
                     if (state_timer > 0.25f)
                     {
-                        this.audio.PlayMusic(0);
+                        this.audio.PlayMusic((int)MusicType.MENU);
                         this.ui_manager[1].CreateUIElement(menu_position, 7000, UIElementType.ACHIEVEMENT_MENU);
                         this.sub_state = 1;
                         this.menu_selection = -1;
@@ -867,11 +867,11 @@ namespace Ralvelia
                             this.ui_manager[1].DestroyAll();
                             this.sub_state = 2;
                             this.state_timer = 0f;
-                            this.audio.PlayCue(19);
+                            this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         }
                         else if (menu_selection == 1)
                         {
-                            this.audio.PlayCue(19);
+                            this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                         }
                     }
                     break;
@@ -912,7 +912,7 @@ namespace Ralvelia
                         this.LoadChallengeScores();
                         this.menu_selection = -1;     
                     }
-                    this.audio.PlayMusic(0);
+                    this.audio.PlayMusic((int)MusicType.MENU);
                     break;
                 case 1:
                     if (input.PushedSelect(10))
@@ -923,49 +923,49 @@ namespace Ralvelia
                 				this.stage_select = this.menu_selection;
                 				this.challenge = CHALLENGES + this.stage_select;
                 				this.LoadSBData(this.sb_page, this.stage_select + 1 + CHALLENGES);
-                                this.audio.PlayCue(17);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_SUBMIT);
                                 break;
 							case 1:
 								this.stage_select = this.menu_selection;
 								this.challenge = CHALLENGES + this.stage_select;
 								this.LoadSBData(this.sb_page, this.stage_select + 1 + CHALLENGES);
-                                this.audio.PlayCue(17);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_SUBMIT);
                                 break;
 							case 2:
 								this.stage_select = this.menu_selection;
 								this.challenge = CHALLENGES + this.stage_select;
 								this.LoadSBData(this.sb_page, this.stage_select + 1 + CHALLENGES);
-                                this.audio.PlayCue(17);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_SUBMIT);
                                 break;
 							case 3:
 								this.stage_select = this.menu_selection;
 								this.challenge = CHALLENGES + this.stage_select;
 								this.LoadSBData(this.sb_page, this.stage_select + 1 + CHALLENGES);
-                                this.audio.PlayCue(17);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_SUBMIT);
                                 break;
 							case 4:
 								this.stage_select = this.menu_selection;
 								this.challenge = CHALLENGES + this.stage_select;
 								this.LoadSBData(this.sb_page, this.stage_select + 1 + CHALLENGES);
-                                this.audio.PlayCue(17);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_SUBMIT);
                                 break;
                             case 8:
                                 this.sub_state = 2;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 9:
                                 this.sub_state = 3;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 10:
 								this.next_game_state = GameState.GS_MAIN_MENU;
 								this.sub_state = 0;
 								this.state_timer = 0f;
 								this.ui_manager[1].DestroyAll();
-								this.audio.PlayCue(19);
+								this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
 								break;
 							case 11:
-								this.audio.PlayCue(19);
+								this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
 								break;
                         }
                     }
@@ -987,7 +987,7 @@ namespace Ralvelia
                             case 0:
                                 this.first_survival = false;
                                 this.sub_state = 1;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                         }
                     }
@@ -1018,7 +1018,7 @@ namespace Ralvelia
                             this.ui_manager[1].CreateUIElement(menu_position, 7000, UIElementType.FIREBALL);
                         }
                         menu_position = RGame.SCREEN_CENTER;
-                        if (!rate_the_game_done && rate_the_game_time < achievements.achieve_value[1])
+                        if (!rate_the_game_done && rate_the_game_time < achievements.achieve_value[(int)AchieveType.COUNT_PLAYTIME])
                         {
                             this.sub_state = 3;
                         }
@@ -1031,7 +1031,7 @@ namespace Ralvelia
                         this.menu_state = 0;
                         this.menu_selection = -1;
                     }
-                    this.audio.PlayMusic(0);
+                    this.audio.PlayMusic((int)MusicType.MENU);
                     break;
                 case 1:
                     switch (this.menu_state)
@@ -1049,7 +1049,7 @@ namespace Ralvelia
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_WAVES_SELECT;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 1:
                                         this.challenge = 0;
@@ -1058,7 +1058,7 @@ namespace Ralvelia
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_CHALLENGE_SELECT;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 2:
                                         this.challenge = 5;
@@ -1067,32 +1067,32 @@ namespace Ralvelia
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_SURVIVAL_SELECT;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 3:
                                         this.sub_state = 0;
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_ACHIEVEMENTS;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 4:
                                         this.sub_state = 0;
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_OPTIONS;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 5:
                                         this.sub_state = 0;
                                         this.state_timer = 0f;
                                         this.ui_manager[1].DestroyAll();
                                         this.next_game_state = GameState.GS_MORE_GAMES;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                     case 10:
                                         sub_state = 4;
-                                        this.audio.PlayCue(19);
+                                        this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                         break;
                                 }
                             }
@@ -1117,7 +1117,7 @@ namespace Ralvelia
                                 this.menu_selection = -1;
                                 this.sub_state = 1;
                                 this.state_timer = 0f;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                             case 1:
                                 if (this.rate_the_game_time == 3600)
@@ -1132,7 +1132,7 @@ namespace Ralvelia
                                 this.menu_selection = -1;
                                 this.sub_state = 1;
                                 this.state_timer = 0f;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                         }
                     }
@@ -1144,14 +1144,14 @@ namespace Ralvelia
                         {
                             case 0:
                                 Application.Quit();
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 menu_selection = -1;
                                 break;
                             case 1:
                                 this.menu_selection = -1;
                                 this.sub_state = 1;
                                 this.state_timer = 0f;
-                                this.audio.PlayCue(19);
+                                this.audio.PlayCue((int)SoundCue.INTERFACE_MENU_BACK);
                                 break;
                         }
                     }

@@ -333,7 +333,7 @@ public partial class RGame : MonoBehaviour {
 		Debug.Log ("Loading Data");
 
 
-		for (int i=0; i<19; i++)
+		for (int i=0; i<(int)AchieveType.NUM_ACHIEVEMENTS; i++)
 		{
 			achievements.achieve_value[i] = PlayerPrefs.GetLong ("ACH_VALUE" + i, achievements.achieve_value[i]);
 			achievements.achieve_complete[i] = PlayerPrefs.GetBool ("ACH_COMPLETE" + i, achievements.achieve_complete[i]);
@@ -389,7 +389,7 @@ public partial class RGame : MonoBehaviour {
 		// Stat Block Saving
 		stats.high_wave_unlocked = PlayerPrefs.GetInt ("high_wave_unlocked", stats.high_wave_unlocked);
 		stats.lifetime_score = PlayerPrefs.GetLong ("lifetime_score", stats.lifetime_score);
-		for (int i=0; i<SCOREBOARDS*10; i++)
+		for (int i=0; i<SCOREBOARDS*Stats.MAX_LOCALS; i++)
 		{
 			stats.local_scores[i] = PlayerPrefs.GetLong ("local_scores" + i, 0);
 			stats.local_extras[i] = PlayerPrefs.GetInt ("local_extras" + i, 0);
@@ -400,7 +400,7 @@ public partial class RGame : MonoBehaviour {
 	{
 		Debug.Log ("Saving Data - (IN THEORY)");
 
-		for (int i=0; i<19; i++)
+		for (int i=0; i<(int)AchieveType.NUM_ACHIEVEMENTS; i++)
 		{
 			PlayerPrefs.SetLong ("ACH_VALUE" + i, achievements.achieve_value[i]);
 			PlayerPrefs.SetBool ("ACH_COMPLETE" + i, achievements.achieve_complete[i]);
@@ -449,7 +449,7 @@ public partial class RGame : MonoBehaviour {
 
 		PlayerPrefs.SetInt ("high_wave_unlocked", stats.high_wave_unlocked);
 		PlayerPrefs.SetLong ("lifetime_score", stats.lifetime_score);
-		for (int i=0; i<SCOREBOARDS*10; i++)
+		for (int i=0; i<SCOREBOARDS*Stats.MAX_LOCALS; i++)
 		{
 			if (stats.local_scores[i] > 0)
 			{
@@ -580,11 +580,11 @@ public partial class RGame : MonoBehaviour {
 		if (size > 0)
 			AddRecentCombo (size);
 
-		achievements.AchieveAddValue (2, size);
-		achievements.AchieveMax (9, size);
-		if (size >= 200) achievements.AchieveAdd (8);
-		else if (size >= 100) achievements.AchieveAdd (7);
-		else if (size >= 50) achievements.AchieveAdd (6);
+		achievements.AchieveAddValue ((int)AchieveType.COUNT_KILLS, size);
+		achievements.AchieveMax ((int)AchieveType.HIGHEST_COMBO, size);
+		if (size >= 200) achievements.AchieveAdd ((int)AchieveType.COUNT_COMBO_200);
+		else if (size >= 100) achievements.AchieveAdd ((int)AchieveType.COUNT_COMBO_100);
+		else if (size >= 50) achievements.AchieveAdd ((int)AchieveType.COUNT_COMBO_50);
 	}
 
 	public void ClearRecentCombos ()
@@ -674,35 +674,35 @@ public partial class RGame : MonoBehaviour {
 			if (survival)
 			{
 				stats.AddLocalScore (score_total + new_score, (int)c_timer, challenge+1);
-				achievements.AchieveMax (11, score_total);
+				achievements.AchieveMax ((int)AchieveType.SURVIVAL_HIGHEST_SCORE, score_total);
 				if (score_total > 1000000)
-					achievements.AchieveVariety (10, challenge - CHALLENGES);
+					achievements.AchieveVariety ((int)AchieveType.SURVIVAL_VARIETY_SCORE, challenge - CHALLENGES);
 			}
 			else
 			{
 				stats.AddLocalScore (score_total + new_score, combo_biggest, challenge+1);
 				if (challenge > -1)
 				{
-					achievements.AchieveMax (14, score_total);
+					achievements.AchieveMax ((int)AchieveType.COUNTDOWN_HIGHEST_SCORE, score_total);
 					if (score_total > 3000000)
-						achievements.AchieveVariety (13, challenge);
+						achievements.AchieveVariety ((int)AchieveType.COUNTDOWN_VARIETY_SCORE, challenge);
 				}
 				else
 				{
-					achievements.AchieveMax (18, score_total);
+					achievements.AchieveMax ((int)AchieveType.WAVES_HIGHEST_SCORE, score_total);
 				}
 			}
 			
 			stats.AddToLifetimeScore (score_total);
 
-			achievements.AchieveAddValue (0, score_total);
+			achievements.AchieveAddValue ((int)AchieveType.COUNT_TOTAL_SCORE, score_total);
 
 			UpdateCompositeScores ();
 			UpdateAllLeaderboards ();
-			achievements.AchieveMax (15, stats.composite_countdown);
-			achievements.AchieveMax (12, stats.composite_survival);
+			achievements.AchieveMax ((int)AchieveType.COUNTDOWN_COMPOSITE, stats.composite_countdown);
+			achievements.AchieveMax ((int)AchieveType.SURVIVAL_COMPOSITE, stats.composite_survival);
 		}
-		achievements.AchieveAddValue (1, (long)wave_timer);
+		achievements.AchieveAddValue ((int)AchieveType.COUNT_PLAYTIME, (long)wave_timer);
 	}
 
 	public void UpdateAllLeaderboards ()

@@ -65,7 +65,7 @@ namespace Ralvelia
 		}
 	
 		public static int INCREMENTS = 48;
-		public static float ANGLE_INC = (float)(Mathf.PI*2.0) / (float)INCREMENTS;
+		public static float ANGLE_INC = RGame.DEGREES_360 / INCREMENTS;
 		public static float SEGMENT_DIST = 477.5f;
 	
 		public void Create(Vector2 pos, int e_num, int s, UIElementType ut, int o, string s1)
@@ -191,11 +191,11 @@ namespace Ralvelia
 				if (game.sub_state == 5)
 				{
 					anim_state4 = 1.0f;
-					anim_state = (anim_state + 0.15f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+					anim_state = (anim_state + 0.15f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				else
 				{
-					anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+					anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*1.0f);
 				
@@ -205,11 +205,11 @@ namespace Ralvelia
 				if (game.slowdown)
 				{
 					anim_state4 = Mathf.Min(1.0f, anim_state4 + 0.1f);
-					anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+					anim_state = (anim_state + 0.1f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				else
 				{
-					anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+					anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				}
 				anim_state3 = game.player_manager.player[0].boost_meter;
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*1.0f);
@@ -219,7 +219,7 @@ namespace Ralvelia
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.SCORE_TOTAL:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				if (game.score_total > total)
 				{
@@ -238,7 +238,7 @@ namespace Ralvelia
 				anim_state += 0.004f * RGame.FRAMETIME_RATIO;
 				break;
 			case UIElementType.PAUSE_MENU:
-				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*3.0f);
@@ -246,7 +246,7 @@ namespace Ralvelia
 			case UIElementType.HOW_TO_PLAY:
 			case UIElementType.HOW_TO_PLAY2:
 			case UIElementType.HOW_TO_PLAY3:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*2.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*2.0f);
@@ -272,16 +272,16 @@ namespace Ralvelia
 				}
 				break;
 			case UIElementType.FIREBALL:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.RALVELIA:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.MAIN_MENU:
 			case UIElementType.DIFFICULTY_SELECT:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
                 anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME * 3.0f);
@@ -289,7 +289,7 @@ namespace Ralvelia
 				
 			case UIElementType.JUST_TEXT:
 			case UIElementType.JUST_TEXT_MINOR:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*3.0f);
@@ -305,7 +305,7 @@ namespace Ralvelia
 				break;
 			case UIElementType.CREDIT:
 			case UIElementType.CREDIT_TITLE:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME);
 				
@@ -330,7 +330,7 @@ namespace Ralvelia
 				
 			case UIElementType.WAVE_SELECT:
 			case UIElementType.CHALLENGE_SELECT:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				
 				if (game.show_challenge_info)
@@ -354,9 +354,9 @@ namespace Ralvelia
 					if (flash && alpha > 0.5f)
 					{
 						flash = false;
-						game.audio.PlayCue(4);
+						game.audio.PlayCue((int)SoundEffect.complete_wave);
 					}
-					anim_state = (anim_state + 0.08f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+					anim_state = (anim_state + 0.08f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 					anim_state2 = 0.5f + 0.5f*(float)Mathf.Sin(anim_state);
 					
 					if (death_timer > 0.0f)
@@ -370,7 +370,7 @@ namespace Ralvelia
 				}
 				break;
 			case UIElementType.READY_GO:
-				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 += RGame.FRAMETIME;
 				if (anim_state3 >= 1.0f && !fade_die)
@@ -381,7 +381,7 @@ namespace Ralvelia
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME * 2.0f);
 				break;
 			default:
-				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % ((float)(2*System.Math.PI));
+				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
 				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
                 anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME * 3.0f);
@@ -493,13 +493,13 @@ namespace Ralvelia
 			
 			if (game.how_to_play_stage == 0)
 			{
-				DrawTutorialPanel(c - Vector2.right*270.0f, "Movement", "MOVE THE FIREBALL", "DODGE BLUE ENEMIES", 64, true);
-				DrawTutorialPanel(c + Vector2.right*270.0f, "Meltdown Mode", "SLOW DOWN THE ACTION", "MULTI-TOUCH TO ACTIVATE", 63, true);
+				DrawTutorialPanel(c - Vector2.right*270.0f, "Movement", "MOVE THE FIREBALL", "DODGE BLUE ENEMIES", (int)AtlasIndex.TUT_CONTROLS1, true);
+				DrawTutorialPanel(c + Vector2.right*270.0f, "Meltdown Mode", "SLOW DOWN THE ACTION", "MULTI-TOUCH TO ACTIVATE", (int)AtlasIndex.TUT_CONTROLS2, true);
 			}
 			else
 			{
-				DrawTutorialPanel(c - Vector2.right*270.0f, "Destroy Enemies", "RED BOMBS KILL ENEMIES", "HIT BOMB OR IGNITE TIMER", 66, false);
-				DrawTutorialPanel(c + Vector2.right*270.0f, "Collect Sparks", "DROPPED BY ENEMIES", "FILL MELTDOWN METER", 67, false);
+				DrawTutorialPanel(c - Vector2.right*270.0f, "Destroy Enemies", "RED BOMBS KILL ENEMIES", "HIT BOMB OR IGNITE TIMER", (int)AtlasIndex.TUT_BOMB, false);
+				DrawTutorialPanel(c + Vector2.right*270.0f, "Collect Sparks", "DROPPED BY ENEMIES", "FILL MELTDOWN METER", (int)AtlasIndex.TUT_SPARKS, false);
 			}
 			
 			Color temp = Color.Lerp(game.C_blue5, game.C_blue6, anim_state2*0.5f);
@@ -510,7 +510,7 @@ namespace Ralvelia
 			
 			if (anim_state3 > 0.0f)
 			{
-				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, 31);
+				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, (int)AtlasIndex.UI_BOXGRADIENT2);
 			}
 		}
 		
@@ -521,11 +521,11 @@ namespace Ralvelia
 			
 			if (game.how_to_play_stage == 2)
 			{
-				DrawTutorialPanel(c, "Novas", "CREATED BY LARGE COMBOS (" + (!game.practice ? 50 : 25).ToString() + " OR MORE)", "HIT TO ACTIVATE", 68, false);
+				DrawTutorialPanel(c, "Novas", "CREATED BY LARGE COMBOS (" + (!game.practice ? 50 : 25).ToString() + " OR MORE)", "HIT TO ACTIVATE", (int)AtlasIndex.TUT_NOVA, false);
 			}
 			else
 			{
-				DrawTutorialPanel(c, "Meltdown Reminder", "MELTDOWN METER IS LIMITED", "COLLECT SPARKS TO FILL", 65, false);
+				DrawTutorialPanel(c, "Meltdown Reminder", "MELTDOWN METER IS LIMITED", "COLLECT SPARKS TO FILL", (int)AtlasIndex.TUT_MELTDOWN, false);
 			}
 			
 			Color temp = Color.Lerp(game.C_blue5, game.C_blue6, anim_state2*0.5f);
@@ -536,7 +536,7 @@ namespace Ralvelia
 			
 			if (anim_state3 > 0.0f)
 			{
-				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, 31);
+				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, (int)AtlasIndex.UI_BOXGRADIENT2);
 			}
 		}
 		
@@ -557,7 +557,7 @@ namespace Ralvelia
 			
 			if (anim_state3 > 0.0f)
 			{
-				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, 31);
+				game.DrawQuadUI(position, 800.0f, 250.0f, game.C_yellow5, anim_state3, (int)AtlasIndex.UI_BOXGRADIENT2);
 			}
 		}
 	
@@ -581,7 +581,7 @@ namespace Ralvelia
 			}
 			else
 			{
-				game.DrawQuadUI(c, 203.0f, 153.0f, temp, alpha, 30);
+				game.DrawQuadUI(c, 203.0f, 153.0f, temp, alpha, (int)AtlasIndex.UI_BOX128);
 				game.DrawQuadUI(c, 200.0f, 150.0f, game.C_white7, alpha, tex);
 			}
 			
@@ -660,12 +660,12 @@ namespace Ralvelia
 	
 		public void DrawUIBG(Vector2 pos, float sz)
 		{
-			game.DrawQuadUI(pos, 800.0f, sz, game.C_blue2, 0.6f*alpha, 30);
-			game.DrawQuadUI(pos, 600.0f, sz, game.C_blue1, 0.6f*alpha, 31);
+			game.DrawQuadUI(pos, 800.0f, sz, game.C_blue2, 0.6f*alpha, (int)AtlasIndex.UI_BOX128);
+			game.DrawQuadUI(pos, 600.0f, sz, game.C_blue1, 0.6f*alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 			Color temp2 = Color.Lerp(game.C_orange5, game.C_yellow4, anim_state2);
 			
-			game.DrawQuadUI(pos - Vector2.up*(sz+2.0f), 800.0f, 3.0f, temp2, alpha, 32);
-			game.DrawQuadUI(pos + Vector2.up*(sz+2.0f), 800.0f, 3.0f, temp2, alpha, 32);
+			game.DrawQuadUI(pos - Vector2.up*(sz+2.0f), 800.0f, 3.0f, temp2, alpha, (int)AtlasIndex.UI_BOXGRADIENT3);
+			game.DrawQuadUI(pos + Vector2.up*(sz+2.0f), 800.0f, 3.0f, temp2, alpha, (int)AtlasIndex.UI_BOXGRADIENT3);
 		}
 		
 		
@@ -695,11 +695,11 @@ namespace Ralvelia
 		{
 			Color temp = c1;
 			temp.a = alpha;
-			game.DrawSpriteBarHorizontal(pos, sz, sz, w, temp, 33);
+			game.DrawSpriteBarHorizontal(pos, sz, sz, w, temp, (int)AtlasIndex.UI_CIRCLE128);
 			
 			temp = c2;
 			temp.a = alpha;
-			game.DrawSpriteBarHorizontal(pos, sz-0.05f, sz-0.05f, w, temp, 33);
+			game.DrawSpriteBarHorizontal(pos, sz-0.05f, sz-0.05f, w, temp, (int)AtlasIndex.UI_CIRCLE128);
 		}
 		
 		public void DrawTitleBar(Vector2 pos, string s)
@@ -762,7 +762,7 @@ namespace Ralvelia
 			{
 				if (i%2 == 1)
 				{
-					game.DrawQuadUI(pos, 300.0f, 18.0f, game.C_blue2, alpha, 31);
+					game.DrawQuadUI(pos, 300.0f, 18.0f, game.C_blue2, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 				}
 				DrawStringSmallShadow(game.ConvertToScore(game.sb_scores[i]), pos - Vector2.right*0.0f, 0.8f, StringOffset.RIGHT, temp5, temp6, 255.0f);
 				DrawStringSmallShadow(!game.survival ? game.sb_extras[i].ToString() : game.FloatToStringTime(game.sb_extras[i]), pos + Vector2.right*50.0f, 0.8f, StringOffset.LEFT, temp7, temp6, 255.0f);
@@ -823,7 +823,7 @@ namespace Ralvelia
 			{
 				if (i%2 == 1)
 				{
-					game.DrawQuadUI(pos, 300.0f, 18.0f, game.C_blue2, alpha, 31);
+					game.DrawQuadUI(pos, 300.0f, 18.0f, game.C_blue2, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 				}
 				DrawStringSmallShadow(game.ConvertToScore(game.sb_scores[i]), pos - Vector2.right*0.0f, 0.8f, StringOffset.RIGHT, temp5, temp6, 255.0f);
 				DrawStringSmallShadow(game.sb_extras[i].ToString(), pos + Vector2.right*50.0f, 0.8f, StringOffset.LEFT, temp7, temp6, 255.0f);
@@ -860,18 +860,18 @@ namespace Ralvelia
 			if (fade_die)
 			{
 				temp = Color.Lerp(temp, game.C_yellow6, anim_state4);
-				game.DrawQuadUI(position, 600.0f, 30.0f, game.C_orange5, alpha, 31);
-				game.DrawQuadUI(position + Vector2.up*31.0f, 800.0f, 1.0f, game.C_yellow7, alpha, 31);
-				game.DrawQuadUI(position - Vector2.up*31.0f, 800.0f, 1.0f, game.C_yellow7, alpha, 31);
+				game.DrawQuadUI(position, 600.0f, 30.0f, game.C_orange5, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
+				game.DrawQuadUI(position + Vector2.up*31.0f, 800.0f, 1.0f, game.C_yellow7, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
+				game.DrawQuadUI(position - Vector2.up*31.0f, 800.0f, 1.0f, game.C_yellow7, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 				DrawStringLargeShadow("GO!", position, 1.2f-anim_state4*0.1f, StringOffset.CENTER, temp, temp2, 255.0f);
 			}
 			else
 			{
 				temp = Color.Lerp(game.C_red1, game.C_red5, anim_state3);
-				game.DrawQuadUI(position, 600.0f, 30.0f, temp, alpha, 31);
+				game.DrawQuadUI(position, 600.0f, 30.0f, temp, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 				temp = Color.Lerp(temp, game.C_orange6, anim_state3);
-				game.DrawQuadUI(position + Vector2.up*31.0f, 800.0f, 1.0f, temp, alpha, 31);
-				game.DrawQuadUI(position - Vector2.up*31.0f, 800.0f, 1.0f, temp, alpha, 31);
+				game.DrawQuadUI(position + Vector2.up*31.0f, 800.0f, 1.0f, temp, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
+				game.DrawQuadUI(position - Vector2.up*31.0f, 800.0f, 1.0f, temp, alpha, (int)AtlasIndex.UI_BOXGRADIENT2);
 				DrawStringLargeShadow("READY", position, 1.1f+anim_state3*0.1f, StringOffset.CENTER, temp, temp2, 255.0f*Mathf.Min(1.0f, 2.0f-anim_state3*2.0f));
 			}
 		}
@@ -911,7 +911,7 @@ namespace Ralvelia
 					temp_angle = ANGLE_INC*(float)(k+0.5f);
 					
 					temp_pos = game.AngleToVector(temp_angle)*SEGMENT_DIST;
-					game.DrawSpriteRotated(position + temp_pos, temp_pos2, temp_angle, temp, 50);
+					game.DrawSpriteRotated(position + temp_pos, temp_pos2, temp_angle, temp, (int)AtlasIndex.TICK_ANGLE);
 				}
 			}
 			temp = game.C_blue2h;
@@ -921,8 +921,8 @@ namespace Ralvelia
 			string s5;
 			if (game.challenge > -1)
 			{
-				game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.5f, 2.0f, temp, 33);
-				game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.45f, 2.0f, temp2, 33);
+				game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.5f, 2.0f, temp, (int)AtlasIndex.UI_CIRCLE128);
+				game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.45f, 2.0f, temp2, (int)AtlasIndex.UI_CIRCLE128);
 				s5 = game.FloatToStringTime(game.c_timer);
 				if (game.c_timer < 30.0f && !game.survival)
 				{
@@ -937,8 +937,8 @@ namespace Ralvelia
 			}
 			else
 			{
-				game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.45f, 3.0f, temp, 33);
-				game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.4f, 3.0f, temp2, 33);
+				game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.45f, 3.0f, temp, (int)AtlasIndex.UI_CIRCLE128);
+				game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.4f, 3.0f, temp2, (int)AtlasIndex.UI_CIRCLE128);
 				temp = Color.Lerp(game.C_blue2h, game.C_orange4, game.score_recent_fade + anim_state4);
 				temp_pos.y += 3.0f;
 				s5 = game.enemies_killed.ToString() + "/" + game.d_kill_goal.ToString();
@@ -963,8 +963,8 @@ namespace Ralvelia
 			temp_pos.y = 590.0f;
 			temp = game.C_blue2h;
 	        temp2 = game.C_blue1;
-			game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.45f, 3.0f, temp, 33);
-			game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.4f, 3.0f, temp2, 33);
+			game.DrawSpriteBarHorizontal(position + temp_pos, 0.45f, 0.45f, 3.0f, temp, (int)AtlasIndex.UI_CIRCLE128);
+			game.DrawSpriteBarHorizontal(position + temp_pos, 0.4f, 0.4f, 3.0f, temp2, (int)AtlasIndex.UI_CIRCLE128);
 			temp = game.C_blue2h;
 			if (!game.practice)
 			{
@@ -999,7 +999,7 @@ namespace Ralvelia
 		{
 			Color temp = Color.Lerp(game.C_blue3, game.C_orange4, anim_state4);
 			temp.a = alpha*0.9f;
-			game.DrawSpriteBarHorizontal(position, 0.2f, 0.2f, 5.0f, temp, 35);
+			game.DrawSpriteBarHorizontal(position, 0.2f, 0.2f, 5.0f, temp, (int)AtlasIndex.UI_RING_GRADIENT);
 			temp = Color.Lerp(game.C_orange4, game.C_orange5, anim_state2);
 			
 			
@@ -1017,7 +1017,7 @@ namespace Ralvelia
 			}
 			
 			temp.a = alpha;
-			game.DrawSpriteBarHorizontal(position - Vector2.right*((2.5f-2.5f*anim_state3)*(128.0f)), 0.19f, 0.19f, 5.0f*anim_state3, temp, 41);
+			game.DrawSpriteBarHorizontal(position - Vector2.right*((2.5f-2.5f*anim_state3)*(128.0f)), 0.19f, 0.19f, 5.0f*anim_state3, temp, (int)AtlasIndex.CIRCLE_GLOW2);
 	        
 			temp = Color.Lerp(game.C_yellow6, game.C_red3, anim_state4);
 			temp2 = game.C_orange2;
@@ -1135,8 +1135,8 @@ namespace Ralvelia
 			float incr = 2*scl*game.large_num_ratio[0];
 			for (int i=0; i<nums; i++)
 			{
-				game.DrawQuadUI(pos + Vector2.one*3.0f, scl*game.large_num_ratio[n[i]], scl, c2, a, 51+n[i]);
-				game.DrawQuadUI(pos, scl*game.large_num_ratio[n[i]], scl, c, a, 51+n[i]);
+				game.DrawQuadUI(pos + Vector2.one*3.0f, scl*game.large_num_ratio[n[i]], scl, c2, a, (int)AtlasIndex.GIANT0 + n[i]);
+				game.DrawQuadUI(pos, scl*game.large_num_ratio[n[i]], scl, c, a, (int)AtlasIndex.GIANT0 + n[i]);
 				
 				pos.x += incr;
 			}
@@ -1147,7 +1147,7 @@ namespace Ralvelia
 		{
 			Color temp = game.C_blue2h;
 			temp.a = alpha*0.9f;
-			game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 2.4f, temp, 33);
+			game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 2.4f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 	        
 			Color temp2 = game.C_orange3;
@@ -1291,7 +1291,7 @@ namespace Ralvelia
 				DrawTitleBar(pos, "STICK POSITION");
 				pos.y += 300.0f;
 				SelectAndDrawLargeItem("DONE", pos, 0, false);
-				game.DrawQuadUI(game.STICK_CENTER, game.aim_full, game.aim_full, game.C_blue5, 0.2f + game.pulse_out*0.2f, 36);
+				game.DrawQuadUI(game.STICK_CENTER, game.aim_full, game.aim_full, game.C_blue5, 0.2f + game.pulse_out*0.2f, (int)AtlasIndex.UI_RING_GRADIENT2);
 			}
 		}
 		
@@ -1346,7 +1346,7 @@ namespace Ralvelia
 			
 			pos.y += 30.0f;
 			Color temp2 = game.C_blue2;
-			for (int i = 0; i < 19; i++)
+			for (int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++)
 			{
 				if (i%2 == 0)
 				{
@@ -1379,7 +1379,7 @@ namespace Ralvelia
 			DrawStringSmallShadow(game.achievements.achieve_names[ach_id], pos - Vector2.right*420.0f, 0.85f, StringOffset.LEFT, temp, temp2, 255.0f);
 			if (game.achievements.achieve_value[ach_id] > -1)
 			{
-				if (ach_id == 1)
+				if (ach_id == (int)AchieveType.COUNT_PLAYTIME)
 				{
 					DrawStringSmallShadow(game.FloatToStringTimeHours(game.achievements.achieve_value[ach_id]), pos + Vector2.right*420.0f, 0.85f, StringOffset.RIGHT, temp, temp2, 255.0f);
 				}
@@ -1402,8 +1402,8 @@ namespace Ralvelia
 			    Color temp6 = game.C_orange3;
 			    temp5.a = alpha;
 			    temp6.a = alpha;
-			    game.DrawSpriteBarHorizontal(position, 0.6f, 0.6f, 5.5f, temp6, 33);
-			    game.DrawSpriteBarHorizontal(position, 0.55f, 0.55f, 5.5f, temp5, 33);
+			    game.DrawSpriteBarHorizontal(position, 0.6f, 0.6f, 5.5f, temp6, (int)AtlasIndex.UI_CIRCLE128);
+			    game.DrawSpriteBarHorizontal(position, 0.55f, 0.55f, 5.5f, temp5, (int)AtlasIndex.UI_CIRCLE128);
 			    temp5 = game.C_orange4;
 			    temp6 = game.C_orange2;
 			    DrawStringSmallShadow("ACHIEVEMENT COMPLETE!", position - Vector2.up*18.0f, 0.9f, StringOffset.CENTER, temp5, temp6, 255.0f);
@@ -1496,19 +1496,19 @@ namespace Ralvelia
 			{
 			    temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_red2;
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 			    temp = game.C_blue3;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue2;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 	        
 			Color temp2;
@@ -1542,19 +1542,19 @@ namespace Ralvelia
 			{
 			    temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 3.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 3.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_red2;
 			    temp.a = alpha;
-	            game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 3.8f, temp, 33);
+	            game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 3.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 			    temp = game.C_blue3;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 3.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 3.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue2;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 3.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 3.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 	        
 			Color temp2;
@@ -1601,29 +1601,29 @@ namespace Ralvelia
 			{
 			    temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 	            
 			    temp = game.C_blue3;
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else if (selected)
 			{
 			    temp = Color.Lerp(game.C_orange5, game.C_yellow6, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue3;
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 			    temp = game.C_blue1;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue2;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.7f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			
 			Color temp2;
@@ -1674,29 +1674,29 @@ namespace Ralvelia
 			{
 			    temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 	            
 			    temp = game.C_blue3;
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else if (selected)
 			{
 			    temp = Color.Lerp(game.C_orange5, game.C_yellow6, anim_state2*0.5f);
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue3;
 			    temp.a = alpha;
-			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 			    temp = game.C_blue1;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.4f, 0.4f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			    temp = game.C_blue2;
 			    temp.a = alpha*(!fade ? 0.9f : 0.25f);
-			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, 33);
+			    game.DrawSpriteBarHorizontal(pos, 0.35f, 0.35f, 2.8f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			
 			Color temp2;
@@ -1745,19 +1745,19 @@ namespace Ralvelia
 			{
 				temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 				temp.a = alpha;
-				game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.25f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.25f, temp, (int)AtlasIndex.UI_CIRCLE128);
 				temp = game.C_red2;
 				temp.a = alpha;
-				game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.25f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.25f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 				temp = game.C_blue3;
 				temp.a = alpha*(!fade ? 0.9f : 0.25f);
-				game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.25f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.55f, 0.55f, 0.25f, temp, (int)AtlasIndex.UI_CIRCLE128);
 				temp = game.C_blue2;
 				temp.a = alpha*(!fade ? 0.9f : 0.25f);
-				game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.25f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.5f, 0.5f, 0.25f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			
 			Color temp2;
@@ -1774,12 +1774,12 @@ namespace Ralvelia
 			
 			if (fade)
 			{
-				game.DrawQuadUI(pos, 23.0f, 23.0f, temp, alpha*0.25f, 62);
+				game.DrawQuadUI(pos, 23.0f, 23.0f, temp, alpha*0.25f, (int)AtlasIndex.GC_ICON);
 			}
 			else
 			{
-				game.DrawQuadUI(pos + Vector2.one*2.0f, 23.0f, 23.0f, temp2, alpha, 62);
-				game.DrawQuadUI(pos, 23.0f, 23.0f, temp, alpha, 62);
+				game.DrawQuadUI(pos + Vector2.one*2.0f, 23.0f, 23.0f, temp2, alpha, (int)AtlasIndex.GC_ICON);
+				game.DrawQuadUI(pos, 23.0f, 23.0f, temp, alpha, (int)AtlasIndex.GC_ICON);
 			}
 		}
 		
@@ -1802,19 +1802,19 @@ namespace Ralvelia
 			{
 				temp = Color.Lerp(game.C_yellow5, game.C_yellow7, anim_state2*0.5f);
 				temp.a = alpha;
-				game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 0.65f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 0.65f, temp, (int)AtlasIndex.UI_CIRCLE128);
 				temp = game.C_red2;
 				temp.a = alpha;
-				game.DrawSpriteBarHorizontal(pos, 0.25f, 0.25f, 0.65f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.25f, 0.25f, 0.65f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			else
 			{
 				temp = game.C_blue3;
 				temp.a = alpha*(!fade ? 0.9f : 0.25f);
-				game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 0.65f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.3f, 0.3f, 0.65f, temp, (int)AtlasIndex.UI_CIRCLE128);
 				temp = game.C_blue2;
 				temp.a = alpha*(!fade ? 0.9f : 0.25f);
-				game.DrawSpriteBarHorizontal(pos, 0.25f, 0.25f, 0.65f, temp, 33);
+				game.DrawSpriteBarHorizontal(pos, 0.25f, 0.25f, 0.65f, temp, (int)AtlasIndex.UI_CIRCLE128);
 			}
 			
 			if (highlight && !fade)
@@ -1959,8 +1959,8 @@ namespace Ralvelia
 			Vector2 pos = position - Vector2.right*330.0f - Vector2.up*310.0f;
 			Color temp = game.C_blue4;
 	        
-			game.DrawSpriteUI(pos + Vector2.right*120.0f, 0.40f, 0.40f, temp, alpha * 0.75f, 23);
-			game.DrawSpriteUI(pos - Vector2.right*60.0f, 0.60f, 0.60f, temp, alpha * 0.75f, 44);
+			game.DrawSpriteUI(pos + Vector2.right*120.0f, 0.40f, 0.40f, temp, alpha * 0.75f, (int)AtlasIndex.RADIAN_LOGO1);
+			game.DrawSpriteUI(pos - Vector2.right*60.0f, 0.60f, 0.60f, temp, alpha * 0.75f, (int)AtlasIndex.RALVELIA_TITLE1);
 		}
 		
 		public void DrawFireball()
@@ -1969,13 +1969,13 @@ namespace Ralvelia
 			Color temp;
 	        
 			temp = Color.Lerp(game.C_yellow5, game.C_orange5, anim_state2*0.5f);
-			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, 11);
+			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, (int)AtlasIndex.FIREBALL_LOGO3);
 			temp = game.C_orange2;
-			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, 9);
+			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, (int)AtlasIndex.FIREBALL_LOGO1);
 			temp = game.C_red2;
-			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, 10);
+			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 1.00f, (int)AtlasIndex.FIREBALL_LOGO2);
 			temp = Color.Lerp(game.C_orange4, game.C_yellow5, 0.1f+anim_state2*0.5f);
-			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 0.60f, 12);
+			game.DrawSpriteUI(pos, 1.00f, 1.00f, temp, alpha * 0.60f, (int)AtlasIndex.FIREBALL_LOGO4);
 			
 			temp = Color.Lerp(game.C_red3, game.C_yellow5, 0.3f+anim_state2*0.3f);
 			DrawStringSmallShadow("SPECIAL EDITION", pos + Vector2.right*(165.0f)+Vector2.up*80.0f, 1.1f, StringOffset.CENTER, temp, game.C_orange2, 255.0f);
@@ -2093,7 +2093,7 @@ namespace Ralvelia
 			Vector2 scale = (v2 - v1)/2;
 			Vector2 placement = v1 + scale;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSprite(placement, scale*BOX_SCALE, c, 30);
+			game.DrawSprite(placement, scale*BOX_SCALE, c, (int)AtlasIndex.UI_BOX128);
 		}
 		
 		public void DrawBox(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
@@ -2101,7 +2101,7 @@ namespace Ralvelia
 			Vector2 scale = Vector2.right*sx + Vector2.up*sy;
 			Vector2 placement = v1;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSprite(placement, scale*BOX_SCALE, c, 30);
+			game.DrawSprite(placement, scale*BOX_SCALE, c, (int)AtlasIndex.UI_BOX128);
 		}
 		
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
@@ -2109,7 +2109,7 @@ namespace Ralvelia
 			Vector2 scale = (v2 - v1)/2;
 			Vector2 placement = v1 + scale;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSprite(placement, scale*BOX_SCALE, c, 31);
+			game.DrawSprite(placement, scale*BOX_SCALE, c, (int)AtlasIndex.UI_BOXGRADIENT2);
 		}
 		
 		public void DrawBoxGradientUpDown(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
@@ -2117,7 +2117,7 @@ namespace Ralvelia
 			Vector2 scale = Vector2.right*sx + Vector2.up*sy;
 			Vector2 placement = v1;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSprite(placement, scale*BOX_SCALE, c, 31);
+			game.DrawSprite(placement, scale*BOX_SCALE, c, (int)AtlasIndex.UI_BOXGRADIENT2);
 		}
 
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, Vector2 v2, float alpha_mod)
@@ -2127,7 +2127,7 @@ namespace Ralvelia
 			float temp = scale.x;
 			scale.x = scale.y; scale.y = temp;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSpriteRotated(placement, scale*BOX_SCALE, (float)(System.Math.PI*0.5), c, 31);
+			game.DrawSpriteRotated(placement, scale*BOX_SCALE, RGame.DEGREES_90, c, (int)AtlasIndex.UI_BOXGRADIENT2);
 		}
 		
 		public void DrawBoxGradientLeftRight(Color c, Vector2 v1, float sx, float sy, float alpha_mod)
@@ -2137,7 +2137,7 @@ namespace Ralvelia
 			float temp = scale.x;
 			scale.x = scale.y; scale.y = temp;
 			c.a = alpha*alpha_mod*CONVERT;
-			game.DrawSpriteRotated(placement, scale*BOX_SCALE, (float)(System.Math.PI*0.5), c, 31);
+			game.DrawSpriteRotated(placement, scale*BOX_SCALE, RGame.DEGREES_90, c, (int)AtlasIndex.UI_BOXGRADIENT2);
 		}
 	}
 }

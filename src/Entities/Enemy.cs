@@ -106,9 +106,9 @@ public class Enemy : EntityBase {
 		spawn_effects = true;
 		switch (type) {
 		case EnemyType.SWARM:
-			texture_index = 7;
-			texture_index2 = 8;
-			texture_index3 = 3;
+			texture_index = (int)AtlasIndex.ENEMY_SNOWBALL1;
+			texture_index2 = (int)AtlasIndex.ENEMY_SNOWBALL1H;
+			texture_index3 = (int)AtlasIndexN.ENEMY_SNOWBALL1N;
 			scale.x = 1.0f * game.atlas_sprite_size[texture_index].x;
 			scale.y = 1.0f * game.atlas_sprite_size[texture_index].x;
 			scale2.x = 0.45f * game.atlas_sprite_size_n[texture_index3].x;
@@ -126,9 +126,9 @@ public class Enemy : EntityBase {
 			spawn_effects = false;
 			break;
 		case EnemyType.SHELL:
-			texture_index = 5;
-			texture_index2 = 6;
-			texture_index3 = 2;
+			texture_index = (int)AtlasIndex.ENEMY_SHELL2;
+			texture_index2 = (int)AtlasIndex.ENEMY_SHELL2H;
+			texture_index3 = (int)AtlasIndexN.ENEMY_SHELL2N;
 			scale.x = 0.95f * game.atlas_sprite_size[texture_index].x;
 			scale.y = 0.95f * game.atlas_sprite_size[texture_index].x;
 			scale2.x = 0.9f * game.atlas_sprite_size_n[texture_index3].x;
@@ -144,9 +144,9 @@ public class Enemy : EntityBase {
 			exp_modifier = 1f;
 			break;
 		case EnemyType.BOMB:
-			texture_index = 1;
-			texture_index2 = 2;
-			texture_index3 = 0;
+			texture_index = (int)AtlasIndex.ENEMY_BURST1;
+			texture_index2 = (int)AtlasIndex.ENEMY_BURST1H;
+			texture_index3 = (int)AtlasIndexN.ENEMY_BURST1N;
 			scale.x = 0.85f * game.atlas_sprite_size[texture_index].x;
 			scale.y = 0.85f * game.atlas_sprite_size[texture_index].x;
 			scale2.x = 0.75f * game.atlas_sprite_size_n[texture_index3].x;
@@ -167,9 +167,9 @@ public class Enemy : EntityBase {
 			bomb_glow = 0;
 			break;
 		case EnemyType.HUNTER:
-			texture_index = 3;
-			texture_index2 = 4;
-			texture_index3 = 1;
+			texture_index = (int)AtlasIndex.ENEMY_ICECUBE1;
+			texture_index2 = (int)AtlasIndex.ENEMY_ICECUBE1H;
+			texture_index3 = (int)AtlasIndexN.ENEMY_ICECUBE1N;
 			scale.x = 1.15f * game.atlas_sprite_size[texture_index].x;
 			scale.y = 1.15f * game.atlas_sprite_size[texture_index].x;
 			scale2.x = 0.55f * game.atlas_sprite_size_n[texture_index3].x;
@@ -196,13 +196,13 @@ public class Enemy : EntityBase {
 		if (spawn_effects) {
 			switch (type) {
 				case EnemyType.SHELL:
-					game.particle_manager[0].CreateBGExplosion(position, game.P_blue4, game.P_blue5, 1f, 1.1f, 1.2f, 1.5f, 0.45f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, game.P_blue4, game.P_blue5, 1f, 1.1f, 1.2f, 1.5f, 0.45f);
 				break;
 				case EnemyType.BOMB:
-					game.particle_manager[0].CreateBGExplosion(position, game.C_red4, game.C_red5, 0.9f, 1f, 1.2f, 1.5f, 0.45f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, game.C_red4, game.C_red5, 0.9f, 1f, 1.2f, 1.5f, 0.45f);
 				break;
 				case EnemyType.HUNTER:
-					game.particle_manager[0].CreateBGExplosion(position, game.C_aqua4, game.C_aqua5, 0.8f, 0.9f, 1.2f, 1.5f, 0.45f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, game.C_aqua4, game.C_aqua5, 0.8f, 0.9f, 1.2f, 1.5f, 0.45f);
 				break;
 			}
 		}
@@ -210,7 +210,7 @@ public class Enemy : EntityBase {
 		if (!large) {
 			if (game.sound_spawn < 1) {
 				game.sound_spawn++;
-				game.audio.PlayCuePos(8, position);
+				game.audio.PlayCuePos((int)SoundEffect.enemy_spawn, position);
 			}
 		}
 
@@ -228,7 +228,7 @@ public class Enemy : EntityBase {
 		switch (type) {
 			case EnemyType.SWARM:
 				if (game.sound_small_die < 1) {
-					game.audio.PlayCuePos(7, position); game.sound_small_die += 1;
+					game.audio.PlayCuePos((int)SoundEffect.enemy_small_die, position); game.sound_small_die += 1;
 				}
 				if (kill_count) {
 					game.enemies_killed += 1;
@@ -237,14 +237,14 @@ public class Enemy : EntityBase {
 				if (ex) {
 					game.item_manager.CreateItem(position, ItemType.SPARK);
 				}
-				game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?6:4, color, color2, 0.5f, 1.5f, 0.25f, 0.35f, -0.005f, -0.003f, 25f);
+				game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?6:4, color, color2, 0.5f, 1.5f, 0.25f, 0.35f, -0.005f, -0.003f, 25f);
 				if (gradient) {
-					game.particle_manager[0].CreateSimpleExplosion(position, 1, game.P_blue4, game.P_blue5, Random.Range(0.2f, 0.25f), 0.001f, 0.002f, 0.8f, 2f, 0.6f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosion(position, 1, game.P_blue4, game.P_blue5, Random.Range(0.2f, 0.25f), 0.001f, 0.002f, 0.8f, 2f, 0.6f);
 				}
 			break;
 			case EnemyType.SHELL:
 				if (game.sound_large_die < 1) {
-					game.audio.PlayCuePos(6, position); game.sound_large_die++;
+					game.audio.PlayCuePos((int)SoundEffect.enemy_large_die, position); game.sound_large_die++;
 				}
 				if (kill_count) {
 					game.enemies_killed++;
@@ -256,12 +256,12 @@ public class Enemy : EntityBase {
 						game.enemy_manager.CreateEnemy(position+v, 0, EnemyType.SWARM);
 					}
 				}
-				game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?10:6, color, color2, 0.5f, 2.5f, 0.35f, 0.5f, -0.006f, -0.004f, 40f);
-				game.particle_manager[0].CreateSimpleExplosion(position, 1, game.P_blue4, game.P_blue6, Random.Range(0.5f, 0.6f), 0.003f, 0.004f, 0.6f, 1.2f, 0.8f);
+				game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?10:6, color, color2, 0.5f, 2.5f, 0.35f, 0.5f, -0.006f, -0.004f, 40f);
+				game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosion(position, 1, game.P_blue4, game.P_blue6, Random.Range(0.5f, 0.6f), 0.003f, 0.004f, 0.6f, 1.2f, 0.8f);
 			break;
 			case EnemyType.HUNTER:
 				if (game.sound_small_die < 1) {
-					game.audio.PlayCuePos(7, position); game.sound_small_die += 1;
+					game.audio.PlayCuePos((int)SoundEffect.enemy_small_die, position); game.sound_small_die += 1;
 				}
 				if (kill_count) {
 					game.enemies_killed += 1;
@@ -271,9 +271,9 @@ public class Enemy : EntityBase {
 					for (var i=0; i<2; i++)
 						game.item_manager.CreateItem(position, ItemType.SPARK);
 				}
-				game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 1f, 2f, 0.3f, 0.45f, -0.005f, -0.003f, 20f);
+				game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 1f, 2f, 0.3f, 0.45f, -0.005f, -0.003f, 20f);
 				if (gradient) {
-					game.particle_manager[0].CreateSimpleExplosion(position, 1, game.C_aqua3, game.C_aqua4, Random.Range(0.3f, 0.4f), 0.002f, 0.003f, 0.7f, 1.5f, 0.7f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosion(position, 1, game.C_aqua3, game.C_aqua4, Random.Range(0.3f, 0.4f), 0.002f, 0.003f, 0.7f, 1.5f, 0.7f);
 				}
 				
 			break;
@@ -312,24 +312,24 @@ public class Enemy : EntityBase {
 							game.ui_manager[0].ui_element[i].PostInitialize();
 						}
 					}
-					game.particle_manager[8].CreateBGExplosionRot(position, game.C_red4, game.C_red5, Random.Range(0f, 2*Mathf.PI), 0f, 1.22f, 1.28f, 1.6f, 2f, 1.1f);
-					game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?20:12, game.C_red4, game.C_orange6, 1f, 2.5f, 0.4f, 0.5f, -0.006f, -0.004f, 335);
-					game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?10:6, game.C_red4, game.C_orange5, 0f, 1.5f, 0.45f, 0.55f, -0.007f, -0.004f, 305);
-					game.particle_manager[1].CreateSimpleExplosionRot(position, 1, game.C_orange5, game.C_orange6, 0.9f, 1f, -0.002f, 1.1f, 1.5f, 0.9f, -0.015f, 0.015f);
+					game.particle_manager[(int)ParticleType.SLASH].CreateBGExplosionRot(position, game.C_red4, game.C_red5, Random.Range(0f, 2*Mathf.PI), 0f, 1.22f, 1.28f, 1.6f, 2f, 1.1f);
+					game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?20:12, game.C_red4, game.C_orange6, 1f, 2.5f, 0.4f, 0.5f, -0.006f, -0.004f, 335);
+					game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?10:6, game.C_red4, game.C_orange5, 0f, 1.5f, 0.45f, 0.55f, -0.007f, -0.004f, 305);
+					game.particle_manager[(int)ParticleType.BG_CONE].CreateSimpleExplosionRot(position, 1, game.C_orange5, game.C_orange6, 0.9f, 1f, -0.002f, 1.1f, 1.5f, 0.9f, -0.015f, 0.015f);
 					if (game.extra_particles)
-						game.particle_manager[1].CreateSimpleExplosionRot(position, 1, game.C_orange5, game.C_orange6, 1.1f, 1.2f, 0.002f, 0.8f, 1.2f, 1f, -0.01f, 0.01f);
+						game.particle_manager[(int)ParticleType.BG_CONE].CreateSimpleExplosionRot(position, 1, game.C_orange5, game.C_orange6, 1.1f, 1.2f, 0.002f, 0.8f, 1.2f, 1f, -0.01f, 0.01f);
 
 					var distn = game.ClosestPlayerDistance(position);
 					var distval = (1100-distn)/5000f;
 					if (distval > 0)
 						game.purple_flash = Mathf.Min(1f, game.purple_flash+distval);
 				} else {
-					game.particle_manager[0].CreateBGExplosion(position, color, color2, 0.4f, 0.6f, 1f, 1.5f, 0.5f);
+					game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateBGExplosion(position, color, color2, 0.4f, 0.6f, 1f, 1.5f, 0.5f);
 				}
-				game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 0.5f, 1.5f, 0.5f, 0.7f, -0.006f, -0.003f, 35);
-				game.particle_manager[3].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 3.5f, 4.5f, 0.3f, 0.5f, -0.005f, -0.002f, 50);
+				game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 0.5f, 1.5f, 0.5f, 0.7f, -0.006f, -0.003f, 35);
+				game.particle_manager[(int)ParticleType.ICE_SPARK].CreateShardExplosion(position, game.extra_particles?8:5, color, color2, 3.5f, 4.5f, 0.3f, 0.5f, -0.005f, -0.002f, 50);
 				if (game.sound_bomb_die < 1) {
-					game.audio.PlayCuePos(5, position); game.sound_bomb_die++;
+					game.audio.PlayCuePos((int)SoundEffect.enemy_bomb_die, position); game.sound_bomb_die++;
 				}
 			break;
 		}
@@ -392,9 +392,9 @@ public class Enemy : EntityBase {
 						if (ignite >= 4) {
 							Destroy(true, true);
 						} else {
-							game.audio.PlayCuePos(2, position);
+							game.audio.PlayCuePos((int)SoundEffect.bomb_tick, position);
 							timer = 0.5f;
-							game.particle_manager[7].CreateSimpleExplosion(position, 1, color2, color, 0.9f, 0.006f, 0.012f, 1.2f, 1.3f, 0.55f);
+							game.particle_manager[(int)ParticleType.SPARKLE].CreateSimpleExplosion(position, 1, color2, color, 0.9f, 0.006f, 0.012f, 1.2f, 1.3f, 0.55f);
 						}
 					}
 				}
@@ -423,10 +423,10 @@ public class Enemy : EntityBase {
 				if (game.player_manager.player[0].alive) {
 					if (ignite == 0) {
 						if (target_dist_sq < IGNITE_DIST_SQ) {
-							game.audio.PlayCuePos(3, position);
+							game.audio.PlayCuePos((int)SoundEffect.bomb_trigger, position);
 							ignite = 1;
 							timer = 0.5f;
-							game.particle_manager[7].CreateSimpleExplosion(position, 1, color2, color, 0.45f, 0.003f, 0.006f, 1f, 1.2f, 0.6f);
+							game.particle_manager[(int)ParticleType.SPARKLE].CreateSimpleExplosion(position, 1, color2, color, 0.45f, 0.003f, 0.006f, 1f, 1.2f, 0.6f);
 						}
 					} else {
 						if (target_dist_sq < (GLOW_DIST*GLOW_DIST)) {
@@ -695,7 +695,7 @@ public class Enemy : EntityBase {
 			break;
 			case EnemyType.BOMB:
 				if (ignite < 4)
-					game.particle_manager[7].CreateSimpleExplosion(position, 1, color2, color, 0.35f, 0.003f, 0.006f, 1, 1.2f, 0.4f);
+					game.particle_manager[(int)ParticleType.SPARKLE].CreateSimpleExplosion(position, 1, color2, color, 0.35f, 0.003f, 0.006f, 1, 1.2f, 0.4f);
 				if (ignite == 3) {
 					timer = Mathf.Min(0.25f, timer);
 				} else {

@@ -159,8 +159,8 @@ namespace Ralvelia
 			game.audio.PlayCuePos((int)SoundEffect.player_death, position);
 			game.camera.PlayShake(CameraShakeType.PLAYER_HIT, 1f, false);
 			game.ScreenFlash(0.5f);
-			game.particle_manager[4].CreateSimpleExplosionOffset(position, 60, game.C_orange5, game.C_yellow5, 2f, 5f, 0.07f, 0.09f, -0.0012f, -0.0010f, 0.3f, 0.4f, 0.9f, 10f);
-			game.particle_manager[0].CreateSimpleExplosion(position, 1, game.C_orange4, game.C_yellow5, 0.5f, 0.02f, 0.03f, 0.8f, 1f, 1f);
+			game.particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(position, 60, game.C_orange5, game.C_yellow5, 2f, 5f, 0.07f, 0.09f, -0.0012f, -0.0010f, 0.3f, 0.4f, 0.9f, 10f);
+			game.particle_manager[(int)ParticleType.BG_CIRCLE].CreateSimpleExplosion(position, 1, game.C_orange4, game.C_yellow5, 0.5f, 0.02f, 0.03f, 0.8f, 1f, 1f);
 		}
 
 		// leaves the game without a death
@@ -187,8 +187,8 @@ namespace Ralvelia
 			game.ui_manager[0].ui_element[i].PostInitialize();
 			game.camera.PlayShake(CameraShakeType.BIG_EXPLOSION, 1f, true);
 			game.orange_flash = 1f;
-			game.particle_manager[9].CreateSimpleExplosion(pos, 1, game.C_orange5, game.C_yellow6, 0.5f, 0.05f, 0.06f, 1f, 1.2f, 1f);
-			game.particle_manager[4].CreateSimpleExplosionOffset(pos, game.extra_particles ? 120 : 80, game.C_orange5, game.C_yellow5, 5f, 9f, 0.07f, 0.09f, -0.0012f, -0.0010f, 0.3f, 0.4f, 0.9f, 30f);
+			game.particle_manager[(int)ParticleType.RING].CreateSimpleExplosion(pos, 1, game.C_orange5, game.C_yellow6, 0.5f, 0.05f, 0.06f, 1f, 1.2f, 1f);
+			game.particle_manager[(int)ParticleType.HOT_STREAK].CreateSimpleExplosionOffset(pos, game.extra_particles ? 120 : 80, game.C_orange5, game.C_yellow5, 5f, 9f, 0.07f, 0.09f, -0.0012f, -0.0010f, 0.3f, 0.4f, 0.9f, 30f);
 		}
 	}
 }
