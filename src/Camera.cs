@@ -183,22 +183,22 @@ namespace Ralvelia
 		public void CalculateCenter()
 		{
 			focus = game.player_manager.GetCenter();
-			Vector2 vector = focus;
-			vector.x = game.MapRange(world_bottomright.x, world_topleft.x, vector.x, world_bottomright.x - edge_buffer.x, world_topleft.x + edge_buffer.x);
-			vector.y = game.MapRange(world_bottomright.y, world_topleft.y, vector.y, world_bottomright.y - edge_buffer.y, world_topleft.y + edge_buffer.y);
-			vector += shake * scale;
-			center = vector;
+			Vector2 target = focus;
+			target.x = game.MapRange(world_bottomright.x, world_topleft.x, target.x, world_bottomright.x - edge_buffer.x, world_topleft.x + edge_buffer.x);
+			target.y = game.MapRange(world_bottomright.y, world_topleft.y, target.y, world_bottomright.y - edge_buffer.y, world_topleft.y + edge_buffer.y);
+			target += shake * scale;
+			center = target;
 		}
 		
 		public Vector2 ScaledCenter(float morph)
 		{
-			float num = scale * morph;
-			Vector2 vector = focus * num;
-			vector.x = game.MapRange(world_bottomright.x * num, world_topleft.x * num, vector.x, (world_bottomright.x - edge_buffer_scaled.x) * num, (world_topleft.x + edge_buffer_scaled.x) * num);
-			vector.y = game.MapRange(world_bottomright.y * num, world_topleft.y * num, vector.y, (world_bottomright.y - edge_buffer_scaled.y) * num, (world_topleft.y + edge_buffer_scaled.y) * num);
-			vector = screen_center - vector;
-			vector += shake * num;
-			return vector;
+			float scaled = scale * morph;
+			Vector2 target = focus * scaled;
+			target.x = game.MapRange(world_bottomright.x * scaled, world_topleft.x * scaled, target.x, (world_bottomright.x - edge_buffer_scaled.x) * scaled, (world_topleft.x + edge_buffer_scaled.x) * scaled);
+			target.y = game.MapRange(world_bottomright.y * scaled, world_topleft.y * scaled, target.y, (world_bottomright.y - edge_buffer_scaled.y) * scaled, (world_topleft.y + edge_buffer_scaled.y) * scaled);
+			target = screen_center - target;
+			target += shake * scaled;
+			return target;
 		}
 		
 		public void PlayShake(CameraShakeType cst, float s, bool replace)
@@ -229,11 +229,9 @@ namespace Ralvelia
 			{
 				if (shake_active[i])
 				{
-					int i2 = (int)shake_type[i];
 					float time = shake_time[i];
-					float cameraShakeStrength = GetCameraShakeStrength(i2, time);
-					cameraShakeStrength *= shake_strength[i];
-					shake += ProcessShake(shake_type[i], time, cameraShakeStrength);
+					float strength = GetCameraShakeStrength((int)shake_type[i], time) * shake_strength[i];
+					shake += ProcessShake(shake_type[i], time, strength);
 					shake_time[i] += RGame.FRAMETIME;
 				}
 			}
@@ -241,31 +239,28 @@ namespace Ralvelia
 		
 		public float GetCameraShakeStrength(int st, float t)
 		{
-			bool flag = false;
-			int num = 0;
-			while (!flag)
+			int key = 0;
+			while (true)
 			{
-				if (t == camera_shake[st, num])
+				if (t == camera_shake[st, key])
 				{
-					return camera_shake[st, num + 1];
+					return camera_shake[st, key + 1];
 				}
-				if (t < camera_shake[st, num])
+				if (t < camera_shake[st, key])
 				{
-					return game.MapRange(camera_shake[st, num - 2], camera_shake[st, num], t, camera_shake[st, num - 1], camera_shake[st, num + 1]);
+					return game.MapRange(camera_shake[st, key - 2], camera_shake[st, key], t, camera_shake[st, key - 1], camera_shake[st, key + 1]);
 				}
-				if (camera_shake[st, num] < 0f)
+				if (camera_shake[st, key] < 0f)
 				{
 					return 0f;
 				}
-				num += 2;
+				key += 2;
 			}
-			return 0f;
 		}
 		
 		public Vector2 ProcessShake(CameraShakeType st, float time, float current_strength)
 		{
-			CameraShakeType cameraShakeType = st;
-			switch (cameraShakeType)
+			switch (st)
 			{
 			case CameraShakeType.PLAYER_HIT:
 				return game.RandomUnitVector() * current_strength * 5f;

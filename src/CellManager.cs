@@ -57,20 +57,20 @@ namespace Ralvelia
 		
 		public int GetCellFromPosition(Vector2 pos)
 		{
-			Vector2 vector = pos + CELL_OFFSET;
-			int num = (int)vector.x / CELL_SIZE - 1;
-			int num2 = (int)vector.y / CELL_SIZE - 1;
-			return num + num2 * cell_rows;
+			Vector2 offset_pos = pos + CELL_OFFSET;
+			int x = (int)offset_pos.x / CELL_SIZE - 1;
+			int y = (int)offset_pos.y / CELL_SIZE - 1;
+			return x + y * cell_rows;
 		}
 		
 		public Vector2 CellPosition(int i)
 		{
-			Vector2 zero = Vector2.zero;
-			int num = i / cell_rows;
-			int num2 = i - num * cell_rows;
-			zero.x = (float)((num2 + 1) * CELL_SIZE) - CELL_POSITION.x;
-			zero.y = (float)((num + 1) * CELL_SIZE) - CELL_POSITION.y;
-			return zero;
+			Vector2 position = Vector2.zero;
+			int y = i / cell_rows;
+			int x = i - y * cell_rows;
+			position.x = (x + 1) * CELL_SIZE - CELL_POSITION.x;
+			position.y = (y + 1) * CELL_SIZE - CELL_POSITION.y;
+			return position;
 		}
 		
 		public void AddEntity(int cell_num, int entity_num, EntityType entity_type)

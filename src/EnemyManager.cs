@@ -32,16 +32,16 @@ namespace Ralvelia
 		
 		public void SortEnemies()
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
 			{
 				if (enemy[i].alive)
 				{
-					sorter[num] = i;
-					num++;
+					sorter[count] = i;
+					count++;
 				}
 			}
-			num_enemies = num;
+			num_enemies = count;
 		}
 		
 		public void DestroyAll()
@@ -93,15 +93,15 @@ namespace Ralvelia
 		
 		public int ChildrenCount(int owner)
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < EnemyManager.MAX_ENEMIES; i++)
 			{
 				if (enemy[i].alive && enemy[i].owner == owner)
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 		
 		public void FindNextEnemy()
@@ -154,22 +154,22 @@ namespace Ralvelia
 		public Vector2 FindClosestEnemyVecRange(Vector2 pos, float range)
 		{
 			Vector2 result = Vector2.zero;
-			Vector2 zero = Vector2.zero;
-			float num = 1E+08f;
+			Vector2 offset = Vector2.zero;
+			float closest_sq = 1E+08f;
 			for (int i = 0; i < num_enemies; i++)
 			{
-				zero = enemy[sorter[i]].position - pos;
-				if (Mathf.Abs(zero.x) < range && Mathf.Abs(zero.y) < range)
+				offset = enemy[sorter[i]].position - pos;
+				if (Mathf.Abs(offset.x) < range && Mathf.Abs(offset.y) < range)
 				{
-					float sqrMagnitude = zero.sqrMagnitude;
-					if (sqrMagnitude < num)
+					float dist_sq = offset.sqrMagnitude;
+					if (dist_sq < closest_sq)
 					{
-						num = sqrMagnitude;
-						result = zero;
+						closest_sq = dist_sq;
+						result = offset;
 					}
 				}
 			}
-			if (num <= range * range)
+			if (closest_sq <= range * range)
 			{
 				result.Normalize();
 			}
@@ -183,19 +183,19 @@ namespace Ralvelia
 		public Vector2 FindClosestEnemyVec(Vector2 pos)
 		{
 			Vector2 result = Vector2.zero;
-			Vector2 zero = Vector2.zero;
-			float num = 1E+08f;
+			Vector2 offset = Vector2.zero;
+			float closest_sq = 1E+08f;
 			for (int i = 0; i < num_enemies; i++)
 			{
-				zero = enemy[sorter[i]].position - pos;
-				float sqrMagnitude = zero.sqrMagnitude;
-				if (sqrMagnitude < num)
+				offset = enemy[sorter[i]].position - pos;
+				float dist_sq = offset.sqrMagnitude;
+				if (dist_sq < closest_sq)
 				{
-					num = sqrMagnitude;
-					result = zero;
+					closest_sq = dist_sq;
+					result = offset;
 				}
 			}
-			if (num <= 9.999999E+07f)
+			if (closest_sq <= 9.999999E+07f)
 			{
 				result.Normalize();
 			}
@@ -208,21 +208,21 @@ namespace Ralvelia
 		
 		public Vector2 FindClosestEnemyVecVulnerable(Vector2 pos, float range)
 		{
-			float num = 1E+08f;
-			float sqrMagnitude;
+			float closest_sq = 1E+08f;
+			float dist_sq;
 			Vector2 result = Vector2.zero;
-			Vector2 b = Vector2.zero;
+			Vector2 offset = Vector2.zero;
 			for (int i = 0; i < num_enemies; i++)
 			{
-				b = enemy[sorter[i]].position - pos;
-				sqrMagnitude = b.sqrMagnitude;
-				if (sqrMagnitude < num)
+				offset = enemy[sorter[i]].position - pos;
+				dist_sq = offset.sqrMagnitude;
+				if (dist_sq < closest_sq)
 				{
-					num = sqrMagnitude;
-					result = b;
+					closest_sq = dist_sq;
+					result = offset;
 				}
 			}
-			if (num <= range * range)
+			if (closest_sq <= range * range)
 			{
 				return result;
 			}

@@ -275,8 +275,6 @@ namespace Ralvelia
 
 		public void EndingUpdate()
 		{
-			Vector2 center = SCREEN_CENTER;
-
 			state_timer += FRAMETIME;
 			switch (sub_state)
 			{
@@ -548,7 +546,7 @@ namespace Ralvelia
 
 						if ((int)c_timer > next_c_time)
 						{
-							AddScoreSilent(1*10000);
+							AddScoreSilent(10000);
 							next_c_time = (int)c_timer;
 						}
 					}
@@ -950,7 +948,7 @@ namespace Ralvelia
 					C_bg = Color.Lerp(C_bg, C_orange7, orange_flash*0.2f);
 			}
 
-			((Component)game_manager.camera_script).camera.backgroundColor = C_bg;
+			game_manager.camera_script.camera.backgroundColor = C_bg;
 			purple_flash = Mathf.Clamp(purple_flash - FRAMETIME * 1.5f, 0.0f, 1.0f);
 			orange_flash = Mathf.Clamp(orange_flash - FRAMETIME * 1.0f, 0.0f, 1.0f);
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using System.Xml.Serialization;
 
 namespace Ralvelia
 {
@@ -46,12 +45,12 @@ namespace Ralvelia
             int mindex = 0;
             float mdir1 = player_manager.player[0].position.x - pos.x;
             float mdir2 = player_manager.player[0].position.y - pos.y;
-            float mdist = (float)Mathf.Sqrt(mdir1 * mdir1 + mdir2 * mdir2);
+            float mdist = Mathf.Sqrt(mdir1 * mdir1 + mdir2 * mdir2);
             for (int i = 1; i < player_manager.num_players; i++)
             {
                 float odir1 = player_manager.player[i].position.x - pos.x;
                 float odir2 = player_manager.player[i].position.y - pos.y;
-                float odist = (float)Mathf.Sqrt(odir1 * odir1 + odir2 * odir2);
+                float odist = Mathf.Sqrt(odir1 * odir1 + odir2 * odir2);
                 if (mdist + (player_manager.player[mindex].alive ? 0f : 9999f) > odist + (player_manager.player[i].alive ? 0f : 9999f))
                 {
                     mindex = i;
@@ -67,13 +66,13 @@ namespace Ralvelia
         public Player ClosestPlayer(Vector2 pos)
         {
             int mindex = 0;
-            float mdir1 = (float)(player_manager.player[0].position.x - pos.x);
-            float mdir2 = (float)(player_manager.player[0].position.y - pos.y);
+            float mdir1 = player_manager.player[0].position.x - pos.x;
+            float mdir2 = player_manager.player[0].position.y - pos.y;
             float mdist = mdir1 * mdir1 + mdir2 * mdir2;
             for (int i = 1; i < player_manager.num_players; i++)
             {
-                float odir1 = (float)(player_manager.player[i].position.x - pos.x);
-                float odir2 = (float)(player_manager.player[i].position.y - pos.y);
+                float odir1 = player_manager.player[i].position.x - pos.x;
+                float odir2 = player_manager.player[i].position.y - pos.y;
                 float odist = odir1 * odir1 + odir2 * odir2;
                 if (mdist + (player_manager.player[mindex].alive ? 0f : 100000000f) > odist + (player_manager.player[i].alive ? 0f : 100000000f))
                 {
@@ -88,13 +87,13 @@ namespace Ralvelia
         public Player FurthestPlayer(Vector2 pos)
         {
             int mindex = 0;
-            float mdir1 = (float)(player_manager.player[0].position.x - pos.x);
-            float mdir2 = (float)(player_manager.player[0].position.y - pos.y);
+            float mdir1 = player_manager.player[0].position.x - pos.x;
+            float mdir2 = player_manager.player[0].position.y - pos.y;
             float mdist = mdir1 * mdir1 + mdir2 * mdir2;
             for (int i = 1; i < player_manager.num_players; i++)
             {
-                float odir1 = (float)(player_manager.player[i].position.x - pos.x);
-                float odir2 = (float)(player_manager.player[i].position.y - pos.y);
+                float odir1 = player_manager.player[i].position.x - pos.x;
+                float odir2 = player_manager.player[i].position.y - pos.y;
                 float odist = odir1 * odir1 + odir2 * odir2;
                 if (mdist - (player_manager.player[mindex].alive ? 0f : 100000000f) < odist - (player_manager.player[i].alive ? 0f : 100000000f))
                 {
@@ -178,7 +177,7 @@ namespace Ralvelia
                     }
                     else if (distsq < range2sq)
                     {
-                        dist = (float)Mathf.Sqrt(distsq);
+                        dist = Mathf.Sqrt(distsq);
                         dir /= dist;
                         dist = (range2 - dist) / (range2 - range);
                         enemy_manager.enemy[e].movement += dir * (push * enemy_manager.enemy[e].push);
@@ -221,7 +220,7 @@ namespace Ralvelia
                     }
                     else if (distsq < range2sq)
                     {
-                        dist = (float)Mathf.Sqrt(distsq);
+                        dist = Mathf.Sqrt(distsq);
                         dir /= dist;
                         dist = (range2 - dist) / (range2 - range);
                         enemy_manager.enemy[e].movement += dir * (push * enemy_manager.enemy[e].push);
@@ -263,7 +262,7 @@ namespace Ralvelia
                     }
                     else if (distsq < range2sq)
                     {
-                        dist = (float)Mathf.Sqrt(distsq);
+                        dist = Mathf.Sqrt(distsq);
                         dir /= dist;
                         dist = (range2 - dist) / (range2 - range);
                         enemy_manager.enemy[e].movement += dir * (push * enemy_manager.enemy[e].push);
@@ -288,7 +287,7 @@ namespace Ralvelia
                     distsq = dir.sqrMagnitude;
                     if (distsq < rangesq)
                     {
-                        dist = (float)Mathf.Sqrt(distsq);
+                        dist = Mathf.Sqrt(distsq);
                         dir /= dist;
                         dist = (range - dist) / range;
                         enemy_manager.enemy[i].AddMotionOnce(dir * (!enemy_manager.enemy[i].large ? strength : (strength * 0.3f)) * dist);

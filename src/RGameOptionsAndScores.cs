@@ -666,21 +666,21 @@ public partial class RGame : MonoBehaviour {
 	
 	public void AddToLifetimeScore ()
 	{
-		long new_score = (!used_tilt ? 0 : (!used_stick) ? 1 : 2);
+		long control_used = (!used_tilt ? 0 : (!used_stick) ? 1 : 2);
 		
 		if (!practice && score_total > 0)
 		{
 			AddRecentScore (score_total, challenge+1);
 			if (survival)
 			{
-				stats.AddLocalScore (score_total + new_score, (int)c_timer, challenge+1);
+				stats.AddLocalScore (score_total + control_used, (int)c_timer, challenge+1);
 				achievements.AchieveMax ((int)AchieveType.SURVIVAL_HIGHEST_SCORE, score_total);
 				if (score_total > 1000000)
 					achievements.AchieveVariety ((int)AchieveType.SURVIVAL_VARIETY_SCORE, challenge - CHALLENGES);
 			}
 			else
 			{
-				stats.AddLocalScore (score_total + new_score, combo_biggest, challenge+1);
+				stats.AddLocalScore (score_total + control_used, combo_biggest, challenge+1);
 				if (challenge > -1)
 				{
 					achievements.AchieveMax ((int)AchieveType.COUNTDOWN_HIGHEST_SCORE, score_total);
@@ -812,22 +812,22 @@ public partial class RGame : MonoBehaviour {
 		Vector2 vec = Vector2.zero;
 		float angle = Random.Range (0f, DEGREES_360);
 		float dist = Random.Range (d1, d2);
-		vec.x = dist * (float)Mathf.Sin (angle);
-		vec.y = dist * -(float)Mathf.Cos (angle);
+		vec.x = dist * Mathf.Sin (angle);
+		vec.y = dist * -Mathf.Cos (angle);
 		return vec;
 	}
 	
 	public Vector2 AngleToVector (float angle)
 	{
 		Vector2 vec = Vector2.zero;
-		vec.x = (float)Mathf.Sin (angle);
-		vec.y = - (float)Mathf.Cos (angle);
+		vec.x = Mathf.Sin (angle);
+		vec.y = - Mathf.Cos (angle);
 		return vec;
 	}
 	
 	public float VectorToAngle (Vector2 vec)
 	{
-		return (float)Mathf.Atan2 (-vec.x, vec.y);
+		return Mathf.Atan2 (-vec.x, vec.y);
 	}
 	
 	public float PointDistance (Vector2 vec1, Vector2 vec2)
@@ -844,7 +844,7 @@ public partial class RGame : MonoBehaviour {
 		Vector2 temp = Vector2.zero;
 		temp.x = (vec1.x - vec2.x);
 		temp.y = (vec1.y - vec2.y);
-		return (float)Mathf.Atan2 (-temp.y, temp.x);
+		return Mathf.Atan2 (-temp.y, temp.x);
 	}
 
 	public float ClampAngle (float a1)

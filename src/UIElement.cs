@@ -185,7 +185,7 @@ namespace Ralvelia
 				}
 				else
 				{
-					anim_state3 = (float)game.enemies_killed/(float)game.d_kill_goal;
+					anim_state3 = (float)game.enemies_killed/game.d_kill_goal;
 				}
 				
 				if (game.sub_state == 5)
@@ -199,7 +199,7 @@ namespace Ralvelia
 				}
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*1.0f);
 				
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.BOOST_METER:
 				if (game.slowdown)
@@ -216,11 +216,11 @@ namespace Ralvelia
 				
 				game.boost_up = Mathf.Max(0.0f, game.boost_up - RGame.FRAMETIME*1.0f);
 				
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.SCORE_TOTAL:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				if (game.score_total > total)
 				{
 					anim_state3 = 1.0f;
@@ -239,7 +239,7 @@ namespace Ralvelia
 				break;
 			case UIElementType.PAUSE_MENU:
 				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*3.0f);
 				break;
@@ -247,7 +247,7 @@ namespace Ralvelia
 			case UIElementType.HOW_TO_PLAY2:
 			case UIElementType.HOW_TO_PLAY3:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*2.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*2.0f);
 				break;
@@ -273,16 +273,16 @@ namespace Ralvelia
 				break;
 			case UIElementType.FIREBALL:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.RALVELIA:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				break;
 			case UIElementType.MAIN_MENU:
 			case UIElementType.DIFFICULTY_SELECT:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
                 anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME * 3.0f);
 				break;
@@ -290,7 +290,7 @@ namespace Ralvelia
 			case UIElementType.JUST_TEXT:
 			case UIElementType.JUST_TEXT_MINOR:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME*3.0f);
 				
@@ -306,7 +306,7 @@ namespace Ralvelia
 			case UIElementType.CREDIT:
 			case UIElementType.CREDIT_TITLE:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME);
 				
 				if (anim_state4 <= 0.0f)
@@ -331,7 +331,7 @@ namespace Ralvelia
 			case UIElementType.WAVE_SELECT:
 			case UIElementType.CHALLENGE_SELECT:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				
 				if (game.show_challenge_info)
 				{
@@ -357,7 +357,7 @@ namespace Ralvelia
 						game.audio.PlayCue((int)SoundEffect.complete_wave);
 					}
 					anim_state = (anim_state + 0.08f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-					anim_state2 = 0.5f + 0.5f*(float)Mathf.Sin(anim_state);
+					anim_state2 = 0.5f + 0.5f*Mathf.Sin(anim_state);
 					
 					if (death_timer > 0.0f)
 					{
@@ -371,7 +371,7 @@ namespace Ralvelia
 				break;
 			case UIElementType.READY_GO:
 				anim_state = (anim_state + 0.05f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 += RGame.FRAMETIME;
 				if (anim_state3 >= 1.0f && !fade_die)
 				{
@@ -382,7 +382,7 @@ namespace Ralvelia
 				break;
 			default:
 				anim_state = (anim_state + 0.025f*RGame.FRAMETIME_RATIO) % RGame.DEGREES_360;
-				anim_state2 = 0.5f + (float)Mathf.Sin(anim_state)*0.5f;
+				anim_state2 = 0.5f + Mathf.Sin(anim_state)*0.5f;
 				anim_state3 = Mathf.Max(0.0f, anim_state3 - RGame.FRAMETIME*3.0f);
                 anim_state4 = Mathf.Max(0.0f, anim_state4 - RGame.FRAMETIME * 3.0f);
 				break;
@@ -908,7 +908,7 @@ namespace Ralvelia
 				}
 				for (k=0; k<adjusted_segments; k++)
 				{
-					temp_angle = ANGLE_INC*(float)(k+0.5f);
+					temp_angle = ANGLE_INC*(k+0.5f);
 					
 					temp_pos = game.AngleToVector(temp_angle)*SEGMENT_DIST;
 					game.DrawSpriteRotated(position + temp_pos, temp_pos2, temp_angle, temp, (int)AtlasIndex.TICK_ANGLE);
@@ -1893,7 +1893,7 @@ namespace Ralvelia
 			Vector2 temp_pos = Vector2.right*(!game.practice ? -270.0f : 0.0f);
 			Vector2 draw_pos = Vector2.up*(-250.0f);
 	        
-			float JUMP = (float)(41.0f);
+			float JUMP = 41.0f;
 			s = game.challenge >= 0 ? game.GetChallengeName(game.challenge) : "Wave " + game.temp_wave.ToString();
 			DrawStringSmallShadow(s, pos + temp_pos + draw_pos, 1.3f, StringOffset.CENTER, temp3, temp4, 255.0f);
 			draw_pos.y += JUMP;

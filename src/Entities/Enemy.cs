@@ -356,7 +356,7 @@ public class Enemy : EntityBase {
 
 		MaybeMove();
 
-		pulse_out = 0.5f + 0.5f*Mathf.Sin((float)(game.pulse*3 + pulse_offset));
+		pulse_out = 0.5f + 0.5f*Mathf.Sin(game.pulse*3 + pulse_offset);
 
 	}
 
@@ -459,7 +459,7 @@ public class Enemy : EntityBase {
 					target_dir.Normalize();
 					target_mod = 1;
 				} else {
-					var r = (float)Mathf.Sqrt(target_dist_sq);
+					var r = Mathf.Sqrt(target_dist_sq);
 					target_mod = (range2 - r)/(range2-range);
 					target_dir /= r;
 				}
@@ -485,7 +485,7 @@ public class Enemy : EntityBase {
 				target_dir.Normalize();
 				target_mod = 1;
 			} else {
-				var r = (float)Mathf.Sqrt(target_dist_sq);
+				var r = Mathf.Sqrt(target_dist_sq);
 				target_mod = Mathf.Max(min_mod, (range2 - r)/(range2-range));
 				target_dir /= r;
 			}
