@@ -75,15 +75,15 @@ namespace Ralvelia
 		
 		public int GetAchievementCount()
 		{
-			int num = 0;
+			int count = 0;
 			for (int i = 0; i < (int)AchieveType.NUM_ACHIEVEMENTS; i++)
 			{
 				if (achieve_complete[i])
 				{
-					num++;
+					count++;
 				}
 			}
-			return num;
+			return count;
 		}
 		
 		public bool AchieveCompare(int type)
